@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Task_Click_Shop : TutorialClickButton
+{
+    public override Button button
+    {
+        get { return UIMetaGame.instance.buttonShop; }
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Снаряд летящий до цели, наносит урон по области 
+/// </summary>
+
+public class Launcher : GunBase
+{
+    public GameObject prefabProjectile;
+
+    protected override void OneShoot()
+    {
+        base.OneShoot();
+        var prefab =  Instantiate(prefabProjectile, ShootPos, Quaternion.Euler(0,0, Vector2.SignedAngle(GetDirectionToTargetPos(),new Vector2(0,1))* -1));
+        var script = prefab.GetComponent<Projectile>();
+        script.LaunchToTarget(targetPos);
+        script.modPower = powerMod;
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIWindowBuyRes : UIWindow
+{
+
+    public Button buttonClose;
+
+    protected override void Start()
+    {
+        base.Start();
+        buttonClose.onClick.AddListener(()=>{CallBackHideDestoyWindow();});
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ToggleChangeEnabled : MonoBehaviour
+{
+    public Toggle m_Toggle;
+    public Behaviour m_Behaviour;
+
+    public bool inverseEnabled;
+
+    void Start()
+    {
+        m_Toggle.onValueChanged.AddListener(UpdateSprite);
+        UpdateSprite(m_Toggle.isOn);
+    }
+
+    void UpdateSprite(bool newState)
+    {
+        m_Behaviour.enabled = inverseEnabled ? !newState : newState;
+    }
+}

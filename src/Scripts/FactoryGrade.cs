@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct FactoryGrade
+{
+    public PriceInCoins price;
+    public GameObject gradeSpriteObj;
+}

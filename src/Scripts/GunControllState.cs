@@ -1,0 +1,7 @@
+/// <summary>
+/// режим управления: автомат, ручной, ждущий
+/// </summary>
+public enum GunControllState
+{
+    Auto, Manual, WaitSwitch
+}

@@ -1,0 +1,11 @@
+public enum ID_Award
+{
+    Money,
+    SpellCount,
+    SpellUpgrade,
+    WeaponUpgrade,
+    WallUpgrade,
+    HomeUpgrade,
+    ShopUpgrade,
+    FactoryUpgrade
+}

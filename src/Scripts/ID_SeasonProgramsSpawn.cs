@@ -1,0 +1,7 @@
+using UnityEngine;
+[System.Serializable]
+public struct SeasonProgramsSpawn
+{
+    //массив программ для каждого уровня
+    public ConfigSpawnProgram[] programsOfSpawn;
+}

@@ -1,0 +1,23 @@
+public enum ID_Weapon
+{
+    Gun,
+    Gun2,
+    SubmichineGun,
+    SubmichineGun2,
+    ShotGun,
+    ShotGun2,
+    MachineGun,
+    MachineGun2,
+    Rifle,
+    SniperRifle,
+    Launcher,  
+    Launcher2,
+    FlameTower,
+    LazerGun,
+    Pinball,
+    Lazer,
+    Lazer2,
+    Lazer3,
+    HeavyMachineGun,
+    HeavyMachineGun2
+}

@@ -1,0 +1,21 @@
+public enum ID_Window
+{
+    WindowPause,
+    WindowSetting,
+    WindowDefeat,
+    WindowVictory,
+    WindowResurrection,
+    UIWindowBuyResurrection,
+    UIWindowConfirm,
+    UIWindowRateUs,
+    UIWindowShop,
+    UIChooseWeapon,
+    UIWindowGirlTalk,
+    UIWindowBuySpins,
+    UIWindowNewSeason,
+    UIWindowConfirmV2,
+    UIWindowConfirmV3,
+    UIWindowDiscountOffer,
+    UIWindow3DiscountOffer,
+    UIWindowDialogOK,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TouchType
+{
+    TOUCH_BEGIN,
+    TOUCH_MOVE,
+    TOUCH_END
+}
