@@ -51,7 +51,7 @@ abstract public class TapItems : ShopTap
         for (int i = 0; i < countItems; i++)
         {
             //создание экз префаба shopitem
-            GameObject itemGo = Instantiate(prefabItem, rootContent);
+            GameObject itemGo = GameObject.Instantiate(prefabItem, rootContent);
             itemGo.transform.localScale = new Vector3(1f, 1f, 1f);
 
             ShopWeaponItem item = itemGo.GetComponent<ShopWeaponItem>();

@@ -30,7 +30,7 @@ public class Zombie_Bonus : MonoBehaviour {
         }
 
         private void GiveAward (int count, Vector2 pos) {
-            if (type == ID_Award.KillCoins) {
+            if (type == ID_Award.Money) {
                 UserSaves.instance.Money += count;
                 Instantiate(prefabRainCoins, pos, Quaternion.identity);
             } else if (type == ID_Award.SpellCount) {

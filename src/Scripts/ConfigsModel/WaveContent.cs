@@ -1,5 +1,4 @@
 using System;
-using Extension;
 using UnityEngine;
 
 [Serializable]

@@ -6,6 +6,7 @@ using UnityEngine;
 public class InternetTools : MonoBehaviour
 {
     public static InternetTools instance;
+    public string urlCheckInternet = "http://google.com";
     void Awake()
     {
         instance = this;
@@ -13,7 +14,7 @@ public class InternetTools : MonoBehaviour
 
     private static IEnumerator AsyncCheckInternet(Action<bool> callBack)
     {
-        WWW www = new WWW("http://google.com");
+        WWW www = new WWW(instance.urlCheckInternet);
         yield return www;
         if (www.bytesDownloaded == 0)
         {

@@ -302,7 +302,7 @@ public abstract class GunBase : MonoBehaviour
         IsShooting = true;
         timeLastShoot = Time.time;
 
-        rotateGun.RotateTo(transform.position - (Vector3)targetPos);
+        rotateGun.RotateTo(transform.position - (Vector3)this.targetPos);
 
         if (nearestZombie == null)
         {

@@ -3,9 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenject;
-using DG.Tweening;
-using TMPro;
 
 public class UIChooseWeapon : UIWindow
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
-using Zenject;
 using System;
 
 [Serializable]

@@ -1,0 +1,5 @@
+public enum TypeAudio
+{
+    sound,
+    music
+}

@@ -1,0 +1,7 @@
+public enum ZombieState
+{
+    Idle,
+    Walk,
+    Attack,
+    Death
+}

@@ -1,0 +1,84 @@
+// Stand-in for Unity's Animator, Renderer, SpriteRenderer, LineRenderer and ParticleSystem: plain state, nothing animated or drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        public readonly List<string> triggers = new List<string>();
+        readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+
+        public void SetTrigger(string name) => triggers.Add(name);
+        public void SetBool(string name, bool value) => m_Bools[name] = value;
+        public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool value) && value;
+    }
+
+    public class Renderer : Behaviour
+    {
+        public int sortingOrder;
+
+        public Bounds bounds => new Bounds(transform.position, Vector3.one);
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public class LineRenderer : Renderer
+    {
+        readonly Vector3[] m_Positions = new Vector3[2];
+
+        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
+        public Vector3 GetPosition(int index) => m_Positions[index];
+    }
+
+    public enum ParticleSystemStopBehavior
+    {
+        StopEmittingAndClear,
+        StopEmitting
+    }
+
+    public class ParticleSystem : Component
+    {
+        public struct MainModule
+        {
+            readonly ParticleSystem m_System;
+
+            internal MainModule(ParticleSystem system)
+            {
+                m_System = system;
+            }
+
+            public bool loop
+            {
+                get { return m_System.m_Loop; }
+                set { m_System.m_Loop = value; }
+            }
+        }
+
+        [SerializeField] bool m_Loop = true;
+
+        public MainModule main => new MainModule(this);
+        public bool isPlaying { get; private set; }
+
+        public void Play(bool withChildren = true)
+        {
+            foreach (ParticleSystem system in Systems(withChildren))
+            {
+                system.isPlaying = true;
+            }
+        }
+
+        public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
+        {
+            foreach (ParticleSystem system in Systems(withChildren))
+            {
+                system.isPlaying = false;
+            }
+        }
+
+        ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
+    }
+}
