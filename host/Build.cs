@@ -38,7 +38,7 @@ public static class Build
             var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             foreach (var f in t.GetFields(flags))
             {
-                var serialized = f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField), true);
+                var serialized = f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute), false) : f.IsDefined(typeof(SerializeField), true);
                 if (!serialized || f.IsInitOnly || Array.IndexOf(skip, f.Name) >= 0 || f.GetValue(c) as UnityEngine.Object != null)
                 {
                     continue;

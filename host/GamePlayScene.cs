@@ -430,6 +430,7 @@ public static class GamePlayScene
     {
         var gun = WeaponBase<Gun>("Weapons/Gun", 2);
         GamePlayData.Set(gun, "capacity", 6);
+        gun.ammoRain = new PS_Line[0];
 
         var rifle = WeaponBase<Gun>("Weapons/Rifle", 1);
         GamePlayData.Set(rifle, "damage", 15f);

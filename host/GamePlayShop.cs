@@ -43,11 +43,12 @@ public static class ShopWindow
         shop.spellsTap = new TapSpells { spells = config.spells.Select(s => GamePlayData.ShopSpell(s.id, s.sprite)).ToArray() };
         Tab(shop.spellsTap, "Spells", spellItem, go, scroll, group);
         shop.spellsTap.additionalWindows = new[] { slotsObject };
+        var warning = Build.Go("warningMessage", go.transform);
         shop.moneyTap = new TapMoney
         {
             moneyPacks = GamePlayData.MoneyPacks(GamePlayScene.Icon("coins")),
-            warningMessageObj = Build.Go("warningMessage", go.transform),
-            buttonCkeckInternet = GamePlayScene.MakeButton("buttonCkeckInternet", go.transform)
+            warningMessageObj = warning,
+            buttonCkeckInternet = GamePlayScene.MakeButton("buttonCkeckInternet", warning.transform)
         };
         Tab(shop.moneyTap, "Money", moneyItem, go, scroll, group);
         shop.unlockedContentByGradeShop = GamePlayData.UnlockedContentByGradeShop();

@@ -112,7 +112,7 @@ public static class Host
             if (selectable.gameObject.name == name && selectable is IPointerClickHandler handler && ++found == n)
             {
                 handler.OnPointerClick(new PointerEventData());
-                Engine.Frame();
+                Frames();
                 return true;
             }
         }
@@ -186,6 +186,13 @@ public static class Host
         {
             handler.OnEndDrag(end);
         }
+        Frames();
+    }
+
+    // Кадр на само действие и кадр, чтобы созданное им получило Start
+    static void Frames()
+    {
+        Engine.Frame();
         Engine.Frame();
     }
 
@@ -223,7 +230,7 @@ public static class Host
             return false;
         }
         Input.SimulateKeyDown(key);
-        Engine.Frame();
+        Frames();
         return true;
     }
 

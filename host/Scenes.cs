@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -43,7 +44,9 @@ public static class Scenes
     // Менеджеры каждой сцены: смена сцен, сеть, покупки, реклама, музыка. Треки только там, где есть GamePlayManager.
     public static void Managers(bool withMusicTracks)
     {
-        Build.Add<InternetTools>(Build.Go("InternetTools"));
+        var internet = Build.Add<InternetTools>(Build.Go("InternetTools"));
+        // the setting INTERNET_CHECK_URL points the network check at another address (tests: this machine)
+        internet.urlCheckInternet = Environment.GetEnvironmentVariable("INTERNET_CHECK_URL") ?? internet.urlCheckInternet;
         Build.Add<IAP_Manager>(Build.Go("IAP_Manager"));
         Build.Add<MyGoogleMobileAds>(Build.Go("MyGoogleMobileAds"));
 
@@ -150,6 +153,7 @@ public static class Scenes
     {
         Common();
         var mapObject = Build.Go("UILevelMap");
+        var seasonNumber = Build.Add<SeasonNumber>(Build.Go("viewedSeason", mapObject.transform));
         var map = mapObject.AddComponent<UILevelMap>();
 
         var grid = Build.Go("levels", mapObject.transform);
@@ -159,7 +163,7 @@ public static class Scenes
         for (int i = 0; i < map.buttonsLevel.Length; i++)
         {
             var levelObject = Build.Go("level" + (i + 1), grid.transform);
-            var level = levelObject.AddComponent<ButtonLevel>();
+            var level = map.buttonsLevel[i] = levelObject.AddComponent<ButtonLevel>();
             level.targetGrapics = levelObject.AddComponent<Image>();
             level.targetButton = levelObject.AddComponent<Button>();
             level.targetButton.targetGraphic = level.targetGrapics;
@@ -183,7 +187,7 @@ public static class Scenes
             Build.Add<RandomSprite>(backgrounds.backgrounds[i]).srites = new[] { Sprite("day"), Sprite("night") };
         }
         Set(map, "m_BgOfSeason", backgrounds);
-        Set(map, "m_SeasonNumberLevel", Build.Add<SeasonNumber>(Build.Go("viewedSeason", mapObject.transform)));
+        Set(map, "m_SeasonNumberLevel", seasonNumber);
         Build.Add<LevelNumber>(Build.Go("levelNumber", mapObject.transform));
         var seasonAndLevel = Build.Go("seasonAndLevelNumber", mapObject.transform);
         seasonAndLevel.AddComponent<Text>();
@@ -278,6 +282,7 @@ public class ReelAnimation : MonoBehaviour
     Animator m_Animator;
     int m_SeenTriggers;
     int m_FramesLeft;
+    float dbgAngle = -1;
 
     void Awake()
     {
@@ -292,6 +297,16 @@ public class ReelAnimation : MonoBehaviour
             {
                 m_FramesLeft = 12;
             }
+        }
+        if (transform.eulerAngles.z != dbgAngle)
+        {
+            dbgAngle = transform.eulerAngles.z;
+            Transform best = null;
+            foreach (var slot in GetComponentsInChildren<SlotReeelOfCasino>())
+            {
+                if (best == null || slot.transform.position.x * slot.transform.position.x + (slot.transform.position.y - 2) * (slot.transform.position.y - 2) < best.position.x * best.position.x + (best.position.y - 2) * (best.position.y - 2)) best = slot.transform;
+            }
+            System.Console.WriteLine("DBG angle " + dbgAngle + " nearest " + best.name + " " + best.GetComponentInChildren<Text>().text);
         }
         if (m_FramesLeft > 0)
         {

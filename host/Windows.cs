@@ -45,6 +45,7 @@ public static class Windows
         var buyResurrection = Window<UIWindowBuyResurrection>(ID_Window.UIWindowBuyResurrection, "BuyResurrection");
         buyResurrection.selledItems = new[] { Pack(buyResurrection, IAP_Product_ID.rusurrection_pack_0, 3) };
         buyResurrection.warningMessageObj = Warning(buyResurrection);
+        buyResurrection.buttonCkeckInternet = Scenes.Button(buyResurrection.warningMessageObj, "buttonCkeckInternet");
         Build.Fill(buyResurrection, alternativeClose);
 
         Confirm(ID_Window.UIWindowConfirm, true);
@@ -72,6 +73,7 @@ public static class Windows
         Count(adItem, 3);
         buySpins.spinsPacks = new[] { Pack(buySpins, IAP_Product_ID.spins_pack_0, 10) };
         buySpins.warningMessageObj = Warning(buySpins);
+        buySpins.buttonCkeckInternet = Scenes.Button(buySpins.warningMessageObj, "buttonCkeckInternet");
         Build.Fill(buySpins, alternativeClose);
 
         Build.Fill(Window<UIWindowNewSeason>(ID_Window.UIWindowNewSeason, "NewSeason"), alternativeClose);
@@ -141,6 +143,7 @@ public static class Windows
         var toggle = toggleObject.AddComponent<Toggle>();
         toggle.targetGraphic = toggleObject.AddComponent<Image>();
         var toggleImage = toggleObject.AddComponent<ToggleChangeImage>();
+        toggleImage.m_Toggle = toggle;
         toggleImage.m_Grapics = (Image)toggle.targetGraphic;
         Build.Fill(toggleImage, "m_Animator");
         var muted = toggleObject.AddComponent<ToggleChangeEnabled>();

@@ -36,6 +36,12 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // as when the player closes: objects get OnDisable/OnDestroy, so they leave the static events
+            foreach (GameObject go in s_Objects.ToArray())
+            {
+                if (!go.m_Destroyed && go.transform.parent == null && !IsAsset(go))
+                    DestroyNow(go);
+            }
             foreach (GameObject go in s_Objects)
             {
                 if (!IsAsset(go))

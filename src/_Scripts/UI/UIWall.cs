@@ -33,7 +33,7 @@ public class UIWall : MonoBehaviour {
 	}
 	void Start () {
 		UpdateUI ();
-		Wall.instance.SetParametrsOfWall(currentGrade.hp, currentGrade.damage);
+		if (UserSaves.instance.WallUpgrade != -1) Wall.instance.SetParametrsOfWall(currentGrade.hp, currentGrade.damage);
 		buttonUpgrade.onClick.AddListener(OnClickButtonUpgrade);
 	}
 
