@@ -44,6 +44,8 @@ public static class ShopWindow
         Tab(shop.spellsTap, "Spells", spellItem, go, scroll, group);
         shop.spellsTap.additionalWindows = new[] { slotsObject };
         var warning = Build.Go("warningMessage", go.transform);
+        Build.Go("message", warning.transform).AddComponent<TranslatableUIText>().id = "NoConnection";
+        warning.SetActive(false);
         shop.moneyTap = new TapMoney
         {
             moneyPacks = GamePlayData.MoneyPacks(GamePlayScene.Icon("coins")),

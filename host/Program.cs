@@ -85,9 +85,9 @@ public static class Host
                     Drag(words[1], x, y);
                     return true;
                 }
-                if (words.Length == 3)
+                if (words.Length == 3 || (words.Length == 4 && int.TryParse(words[3], out n)))
                 {
-                    Drag(words[1], words[2]);
+                    Drag(words[1], words[2], words.Length == 4 ? int.Parse(words[3]) : 1);
                     return true;
                 }
                 break;
@@ -100,7 +100,7 @@ public static class Host
                 break;
         }
         Console.WriteLine("unknown command: " + line
-            + " (click NAME [N], tap X Y, drag NAME X Y, drag NAME TARGET, key NAME, wait SECONDS, show, quit)");
+            + " (click NAME [N], tap X Y, drag NAME X Y, drag NAME TARGET [N], key NAME, wait SECONDS, show, quit)");
         return true;
     }
 
@@ -154,9 +154,9 @@ public static class Host
         return true;
     }
 
-    public static bool Drag(string name, string target)
+    public static bool Drag(string name, string target, int n = 1)
     {
-        var go = Find(name);
+        var go = Find(name, n);
         var to = Find(target);
         var camera = Camera.main;
         if (go == null || to == null || camera == null)
@@ -209,11 +209,11 @@ public static class Host
         return own;
     }
 
-    static GameObject Find(string name)
+    static GameObject Find(string name, int n = 1)
     {
         foreach (var transform in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
-            if (transform.gameObject.name == name)
+            if (transform.gameObject.name == name && --n == 0)
             {
                 return transform.gameObject;
             }

@@ -35,6 +35,14 @@ public static class Scenes
             Build.Add<Task_Click_Shop3>(Build.Prefab("Casino/Task_Click_Shop3")),
         };
 
+        // Иконки языков: в JSON ссылок на спрайты нет
+        var localization = Resources.Load<Localization.LocalizationDataBase>("LocalizationData");
+        foreach (var language in localization.languagesGroup.languages)
+        {
+            language.languageIcon = Sprite(language.language);
+        }
+        Engine.RegisterResource("LocalizationData", localization);
+
         Engine.RegisterScene("FirstScene", FirstScene);
         Engine.RegisterScene("MainMenu", MainMenu);
         Engine.RegisterScene("LevelsMap", LevelsMap);
@@ -282,7 +290,6 @@ public class ReelAnimation : MonoBehaviour
     Animator m_Animator;
     int m_SeenTriggers;
     int m_FramesLeft;
-    float dbgAngle = -1;
 
     void Awake()
     {
@@ -297,16 +304,6 @@ public class ReelAnimation : MonoBehaviour
             {
                 m_FramesLeft = 12;
             }
-        }
-        if (transform.eulerAngles.z != dbgAngle)
-        {
-            dbgAngle = transform.eulerAngles.z;
-            Transform best = null;
-            foreach (var slot in GetComponentsInChildren<SlotReeelOfCasino>())
-            {
-                if (best == null || slot.transform.position.x * slot.transform.position.x + (slot.transform.position.y - 2) * (slot.transform.position.y - 2) < best.position.x * best.position.x + (best.position.y - 2) * (best.position.y - 2)) best = slot.transform;
-            }
-            System.Console.WriteLine("DBG angle " + dbgAngle + " nearest " + best.name + " " + best.GetComponentInChildren<Text>().text);
         }
         if (m_FramesLeft > 0)
         {
