@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 // Окно магазина UIWindowShop: вкладки оружия, заклинаний и монет, слоты заклинаний.
@@ -17,7 +18,9 @@ public static class ShopWindow
         Build.Fill(drag);
 
         var moneyItem = Build.Prefab("UI/ShopMoneyItem");
-        Build.Add<ShopMoneyItem>(moneyItem);
+        var moneyView = moneyItem.AddComponent<ShopMoneyItem>();
+        moneyView.iapButton = GamePlayScene.MakeButton("iapButton", moneyItem.transform).gameObject.AddComponent<IAPButton>();
+        Build.Fill(moneyView);
 
         var go = Build.Prefab("Windows/UIWindowShop");
         var shop = go.AddComponent<UIWindowShop>();

@@ -98,9 +98,16 @@ public static class Host
                     return true;
                 }
                 break;
+            case "type":
+                if (words.Length >= 2)
+                {
+                    Type(words[1], string.Join(" ", words, 2, words.Length - 2));
+                    return true;
+                }
+                break;
         }
         Console.WriteLine("unknown command: " + line
-            + " (click NAME [N], tap X Y, drag NAME X Y, drag NAME TARGET [N], key NAME, wait SECONDS, show, quit)");
+            + " (click NAME [N], tap X Y, drag NAME X Y, drag NAME TARGET [N], key NAME, type NAME TEXT, wait SECONDS, show, quit)");
         return true;
     }
 
@@ -219,6 +226,22 @@ public static class Host
             }
         }
         return null;
+    }
+
+    // Набор текста в активное поле ввода NAME
+    public static bool Type(string name, string text)
+    {
+        foreach (var field in UnityEngine.Object.FindObjectsOfType<InputField>())
+        {
+            if (field.gameObject.name == name && field.interactable)
+            {
+                field.text = text;
+                Frames();
+                return true;
+            }
+        }
+        Console.WriteLine("no active input field " + name);
+        return false;
     }
 
     public static bool Key(string keyName)

@@ -2,32 +2,111 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class BattleTests
 {
-    readonly ITestOutputHelper output;
-    public BattleTests(ITestOutputHelper output) { this.output = output; }
+    [Fact]
+    public void GunsClearTwoWavesOfTwoKindsAndEachKillGivesItsCoins()
+    {
+        Play(20);
+        Assert.True(Until(() => Game.Find<UIWindowVictory>() != null, 30));
+        Engine.Run(2.5f);
+        // 2 + 1 bodybuilders at 10 coins and a scientist at 15, times 10 for the level's first 3 stars
+        Assert.Contains("textCountScores: 450", Host.Show());
+        Assert.Equal(1450, Game.Save.Money);
+    }
 
     [Fact]
-    public void Explore()
+    public void MeleeZombiesBreakTheFenceThenHurtTheHome()
+    {
+        Play(0, save =>
+        {
+            save.WallUpgrade = 0;
+            Level().waves = new[] { Level().waves[0] };
+            var melee = Prefab<Zombie_Melee>("Zombie_Melee");
+            melee.speed = 5;
+            melee.damage = 30;
+        });
+        Assert.True(Until(() => Home.instance.damageReceiver.hp < 100, 20));
+        var ui = Game.Find<UIGamePlay>();
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>(), r => r.name == "WallDestroyed_0(Clone)");
+        Assert.Equal(0, ui.WallBar_HP.fillAmount);
+        Assert.True(ui.HomeBar_HP.fillAmount < 1);
+        // the fence hurt back every zombie that struck it
+        Assert.All(UnityEngine.Object.FindObjectsOfType<Zombie>(), z => Assert.True(z.damageReceiver.hp < 30));
+    }
+
+    [Fact]
+    public void StonesOfARangedZombieHurtTheFence()
+    {
+        Play(0, save =>
+        {
+            save.WallUpgrade = 0;
+            var wave = Level().waves[1];
+            wave.zombies = new[] { wave.zombies[1] };
+            Level().waves = new[] { wave };
+            Prefab<Zombie_Ranged>("Zombie_Ranged").speed = 5;
+        });
+        Assert.True(Until(() => Wall.instance.damageReceiver.hp < 100, 15));
+        Assert.Equal(0.95f, Game.Find<UIGamePlay>().WallBar_HP.fillAmount, 3);
+    }
+
+    [Fact]
+    public void AShotAimedByHandHitsAZombieOutOfRangeThenTheGunsGoBackToAuto()
+    {
+        Play(9, save => Prefab<Zombie_Melee>("Zombie_Melee").speed = 0);
+        var zombies = SceneObjectsRegistry.instance.zombies;
+        Assert.True(Until(() => zombies.Count > 0, 10));
+        var zombie = zombies[0];
+        var ui = Game.Find<UIGamePlay>();
+        Engine.Run(1);
+        Assert.Equal(30, zombie.damageReceiver.hp);
+
+        Assert.True(Host.Tap(zombie.transform.position.x + 0.5f, zombie.transform.position.y));
+        Assert.Equal(20, zombie.damageReceiver.hp);
+        Assert.True(ui.indicatorManualShooting.enabled);
+        Engine.Run(1.5f);
+        Assert.False(ui.indicatorManualShooting.enabled);
+        Assert.Equal(20, zombie.damageReceiver.hp);
+    }
+
+    // A player past the tutorials, a gun of that range in the first slot, starts level 1 of season 1; its waves come quickly
+    static void Play(float gunRange, Action<UserSaves> prepare = null)
     {
         Game.Start("GamePlay", save =>
         {
-            for (int i = 0; i < 25; i++) save.SetTutorialAsCompleted(i);
-            save.WallUpgrade = 0;
+            foreach (var step in GamePlayData.TutorialSteps())
+            {
+                save.SetTutorialAsCompleted(step.id);
+            }
             save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
+            Resources.Load<ConfigWeaponsList>("Configs/WeaponsList").weapons[0].distanceByGrades = Enumerable.Repeat(gunRange, 6).ToArray();
+            foreach (var wave in Level().waves)
+            {
+                wave.time = 1;
+                wave.deleyToNextWave = 0.5f;
+            }
+            prepare?.Invoke(save);
         });
-        Resources.Load<ConfigWeaponsList>("Configs/WeaponsList").weapons[0].distanceByGrades = new float[6];
-        Host.Click("buttonPlay");
-        for (int t = 0; t < 40; t++)
+        Assert.True(Host.Click("buttonPlay"));
+    }
+
+    static ConfigSpawnProgram Level()
+    {
+        return Resources.Load<ConfigSpawnProgram>("SpawnPrograms/Season_0/Level_0");
+    }
+
+    static T Prefab<T>(string name) where T : Zombie
+    {
+        return Resources.Load<GameObject>("Zombies/" + name).GetComponent<T>();
+    }
+
+    static bool Until(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.1f)
         {
-            Engine.Run(1);
-            var zs = UnityEngine.Object.FindObjectsOfType<Zombie>();
-            output.WriteLine($"t={Time.time:0.0} wall={Wall.instance.damageReceiver.hp} home={Home.instance.damageReceiver.hp} " +
-                string.Join(" ", zs.Select(z => $"{z.GetType().Name}({z.transform.position.x:0.0},{z.transform.position.y:0.0}) hp={z.damageReceiver.hp} {z.State}")) +
-                " proj=" + UnityEngine.Object.FindObjectsOfType<Projectile>().Length);
+            Engine.Run(0.1f);
         }
-        output.WriteLine(Host.Show());
+        return condition();
     }
 }

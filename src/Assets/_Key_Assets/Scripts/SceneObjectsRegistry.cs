@@ -31,7 +31,7 @@ public class SceneObjectsRegistry : MonoBehaviour
             ChangeCountZombie();
     }
 
-    // убрать всех зомби и снаряды боя
+    // убрать всех зомби и снаряды боя; без события о числе зомби: бой уже закончен, новой победы нет
     public void ClearScene()
     {
         foreach (Zombie zombie in FindObjectsOfType<Zombie>())
@@ -42,7 +42,6 @@ public class SceneObjectsRegistry : MonoBehaviour
             Destroy(projectile.gameObject);
 
         zombies.Clear();
-        ChangeCountZombie();
     }
 
     void ChangeCountZombie()

@@ -19,7 +19,6 @@ public class TriggerInvoker : MonoBehaviour
         ImpactBase[] impacts = GetComponentsInChildren<ImpactBase>();
         for (int i = 0; i < impacts.Length; i++)
         {
-            impacts[i].powerMod = powerMod;
             impacts[i].ApplyImpact();
         }
         Destroy(gameObject);

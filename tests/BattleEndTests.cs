@@ -1,0 +1,175 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class BattleEndTests
+{
+    [Fact]
+    public void AVictoryWithThreeStarsThenAReplayWithFewerGivesNoExtraCoinsAndKeepsTheStars()
+    {
+        Play(20, save => Melee().damageReceiver.maxHp = 10);
+        Win();
+        Assert.Equal(3, StarsShown());
+        Assert.Contains("textCountScores: 200", Host.Show());
+        Assert.Equal(1200, Game.Save.Money);
+        Assert.Equal(3, Game.Save.GetCountStarsForLevel(0, 0));
+        Assert.True(Game.Save.IsOpened(1, 0));
+
+        Melee().damageReceiver.maxHp = 50;
+        Melee().speed = 20;
+        Melee().damage = 15;
+        Assert.True(Host.Click("buttonRestart"));
+        Win();
+        Assert.InRange(StarsShown(), 0, 2);
+        Assert.Contains("textCountScores: 20", Host.Show());
+        Assert.Equal(1220, Game.Save.Money);
+        Assert.Equal(3, Game.Save.GetCountStarsForLevel(0, 0));
+    }
+
+    [Fact]
+    public void ContinueSelectsTheNextLevelAndReturnsToTheBaseWithoutCountingAnotherVictory()
+    {
+        Play(20);
+        Win();
+        Assert.True(Host.Click("buttonContinue"));
+        Engine.Run(2);
+        Assert.Equal(1, Game.Save.IndexSelectedLevel);
+        Assert.False(Game.Save.IsOpened(2, 0));
+        Assert.Equal(-1, Game.Save.GetCountStarsForLevel(1, 0));
+        var shown = Host.Show();
+        Assert.DoesNotContain("window", shown);
+        Assert.Contains("button buttonPlay", shown);
+    }
+
+    [Fact]
+    public void ADefeatIsUndoneByAResurrectionAndTheBattleGoesOn()
+    {
+        Play(0, save =>
+        {
+            save.CountResurrection = 1;
+            Melee().speed = 20;
+            Melee().damage = 50;
+        });
+        Assert.True(Until(() => Game.Find<UIWindowResurrection>() != null, 15));
+        Assert.Equal(0, Time.timeScale);
+        Assert.Contains("textCountResurrection: 1", Host.Show());
+
+        Assert.True(Host.Click("buttonResurrection"));
+        Assert.Equal(0, Game.Save.CountResurrection);
+        Assert.Equal(100, Home.instance.damageReceiver.hp);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Contains("button pauseButton", Host.Show());
+    }
+
+    [Fact]
+    public void ADefeatWithoutResurrectionsOffersToBuyThemThenEndsInTheDefeatWindow()
+    {
+        Play(0, save =>
+        {
+            Melee().speed = 20;
+            Melee().damage = 50;
+        });
+        Assert.True(Until(() => Game.Find<UIWindowResurrection>() != null, 15));
+        Assert.True(Host.Click("buttonResurrection"));
+        Assert.NotNull(Game.Find<UIWindowBuyResurrection>());
+
+        Assert.True(Host.Click("buttonClose"));
+        Engine.Run(2.5f);
+        var shown = Host.Show();
+        Assert.Contains("window WindowDefeat", shown);
+        Assert.Contains("button buttonExit\n", shown.Replace("\r", ""));
+        Assert.True(Host.Click("buttonExit"));
+        Engine.Run(1);
+        Assert.Contains("button buttonPlay", Host.Show());
+        Assert.Equal(100, Home.instance.damageReceiver.hp);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndSoundsAndItsRestartAsksFirst()
+    {
+        Play(20);
+        Assert.True(Until(() => Game.Find<UIGamePlay>() != null, 10));
+        Assert.True(Host.Click("pauseButton"));
+        Assert.Equal(0, Time.timeScale);
+        Assert.False(MusicBox.instance.audioPlayer.isPlaying);
+
+        Assert.True(Host.Click("buttonRestart"));
+        Assert.True(Host.Click("buttonNot"));
+        Engine.Run(1);
+        Assert.Contains("window WindowPause", Host.Show());
+        Assert.Equal(0, Time.timeScale);
+
+        Assert.True(Host.Click("buttonRestart"));
+        Assert.True(Host.Click("buttonYes"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(MusicBox.instance.audioPlayer.isPlaying);
+        Assert.InRange(Spawner.instance.ProgressSpawnProgramm, 0, 0.2f);
+        Assert.Empty(SceneObjectsRegistry.instance.zombies);
+    }
+
+    [Fact]
+    public void TheFifthVictoryInARowAsksToRateTheGameOnce()
+    {
+        typeof(GamePlayManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Single(f => f.FieldType == typeof(int)).SetValue(null, 0);
+        Play(20, save => Melee().damageReceiver.maxHp = 10);
+        for (int i = 1; i < 5; i++)
+        {
+            Win();
+            Assert.Null(Game.Find<UIWindowRateUs>());
+            Assert.True(Host.Click("buttonRestart"));
+        }
+        Assert.True(Until(() => Game.Find<UIWindowRateUs>() != null, 20));
+        Assert.Null(Game.Find<UIWindowVictory>());
+        Assert.True(Game.Save.GetAbstractStringState("ShowedRateUsWindow"));
+        Assert.True(Host.Click("buttonYes"));
+        Assert.NotNull(Game.Find<UIWindowVictory>());
+    }
+
+    // A player past the tutorials, a gun of that range in the first slot, plays level 1 of season 1: one quick wave of two bodybuilders
+    static void Play(float gunRange, Action<UserSaves> prepare = null)
+    {
+        Game.Start("GamePlay", save =>
+        {
+            foreach (var step in GamePlayData.TutorialSteps())
+            {
+                save.SetTutorialAsCompleted(step.id);
+            }
+            save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
+            Resources.Load<ConfigWeaponsList>("Configs/WeaponsList").weapons[0].distanceByGrades = Enumerable.Repeat(gunRange, 6).ToArray();
+            var level = Resources.Load<ConfigSpawnProgram>("SpawnPrograms/Season_0/Level_0");
+            level.waves = new[] { level.waves[0] };
+            level.waves[0].time = 0.2f;
+            level.waves[0].deleyToNextWave = 0;
+            prepare?.Invoke(save);
+        });
+        Assert.True(Host.Click("buttonPlay"));
+    }
+
+    static Zombie_Melee Melee()
+    {
+        return Resources.Load<GameObject>("Zombies/Zombie_Melee").GetComponent<Zombie_Melee>();
+    }
+
+    // until the victory window counts up its coins and its buttons come on
+    static void Win()
+    {
+        Assert.True(Until(() => Game.Find<UIWindowVictory>() != null, 20));
+        Engine.Run(2.5f);
+    }
+
+    static int StarsShown()
+    {
+        return Game.Find<UIWindowVictory>().stars.Count(s => s.GetComponent<Animator>().triggers.Contains("Show"));
+    }
+
+    static bool Until(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.1f)
+        {
+            Engine.Run(0.1f);
+        }
+        return condition();
+    }
+}

@@ -1,0 +1,101 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests
+{
+    static string Girl(string id)
+    {
+        return "text text: " + LocalizationFacade.GetTextById(id);
+    }
+
+    [Fact]
+    public void ANewPlayerIsLedThroughTheSlotTheWeaponAndPlay()
+    {
+        Game.Start("GamePlay");
+        string shown = Host.Show();
+        Assert.Contains(Girl("tutorial_slot"), shown);
+        Assert.Contains("button buttonSlot_0\n", shown);
+        Assert.Contains("button buttonPlay (can't be pressed)", shown);
+        Assert.Contains("button buttonShop (can't be pressed)", shown);
+
+        Assert.True(Host.Click("buttonSlot_0"));
+        shown = Host.Show();
+        Assert.Contains(Girl("tutorial_weapon"), shown);
+        Assert.Contains("button buttonClose (can't be pressed)", shown);
+        Assert.True(Host.Click("button"));
+        Engine.Run(1);
+        shown = Host.Show();
+        Assert.Contains(Girl("tutorial_play"), shown);
+        Assert.Contains("button buttonPlay\n", shown);
+        Assert.Contains("button buttonShop (can't be pressed)", shown);
+
+        // девушка стреляет, потом начинается бой, и остальные кнопки базы свободны
+        Assert.True(Host.Click("buttonPlay"));
+        Engine.Run(1);
+        Assert.DoesNotContain("(can't be pressed)", Host.Show().Split('\n').First(l => l.StartsWith("button buttonShop")));
+        Engine.Run(6);
+        shown = Host.Show();
+        Assert.Contains("window UIGamePlay", shown);
+        Assert.Contains(Girl("tutorial_clown"), shown);
+        Assert.True(new[] { 0, 1, 2 }.All(Game.Save.IsTutorialCompleted));
+        Assert.False(Game.Save.IsTutorialCompleted(3));
+    }
+
+    [Fact]
+    public void TheFirstBattleTeachesTheClownAndTheSpell()
+    {
+        Game.Start("GamePlay", save =>
+        {
+            save.AddInstancedWeapon(ID_Weapon.Gun, (ID_SlotWeapon)0);
+            for (int i = 0; i < 3; i++)
+            {
+                save.SetTutorialAsCompleted(i);
+            }
+        });
+        Assert.True(Host.Click("buttonPlay"));
+        Engine.Run(8);
+        Assert.Contains(Girl("tutorial_clown"), Host.Show());
+        var clown = Assert.Single(Zombie_Bonus.allZombies);
+        Assert.Equal(0, clown.speed);
+        Vector2 at = clown.transform.position;
+
+        Host.Tap(at.x, at.y);
+        Engine.Run(1.5f);
+        Host.Tap(at.x, at.y);
+        Assert.Equal(5, Game.Save.GetCountSpells(ID_Spell.TNT));
+        Assert.True(Game.Save.IsTutorialCompleted(3));
+
+        // зомби у забора, время стоит, пока игрок не бросит заклинание
+        Engine.Run(2);
+        Assert.Contains(Girl("tutorial_spell"), Host.Show());
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(2, SceneObjectsRegistry.instance.zombies.Count);
+        int money = Game.Save.Money;
+        Host.Drag("TNT", -3, -2);
+        Engine.Run(2);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(4, Game.Save.GetCountSpells(ID_Spell.TNT));
+        Assert.True(Game.Save.IsTutorialCompleted(4));
+        Assert.Equal(money + 20, Game.Save.Money);
+        Assert.DoesNotContain("text text: ", Host.Show());
+    }
+
+    [Fact]
+    public void QuittingTheGameMarksEveryStepDoneAndGivesTheSpells()
+    {
+        Game.Start("GamePlay");
+        Assert.True(Host.Key("Escape"));
+        Assert.True(Host.Click("buttonYes"));
+        Assert.True(Engine.Quitting);
+        Assert.True(GamePlayData.TutorialSteps().All(s => Game.Save.IsTutorialCompleted(s.id)));
+        Assert.True(Game.Save.GetAbstractStringState("AllTutorialsCompleted"));
+        Assert.Equal(0, Game.Save.GetSpellUpgrade(ID_Spell.TNT));
+        Assert.Equal(5, Game.Save.GetCountSpells(ID_Spell.TNT));
+        Assert.Equal(0, Game.Save.GetSpellUpgrade(ID_Spell.FireJar));
+
+        Game.Restart("GamePlay");
+        Assert.Null(Game.Find<TutorialManager>());
+        Assert.DoesNotContain("(can't be pressed)", Host.Show().Split('\n').First(l => l.StartsWith("button buttonShop")));
+    }
+}
