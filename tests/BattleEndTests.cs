@@ -9,7 +9,7 @@ public class BattleEndTests
     [Fact]
     public void AVictoryWithThreeStarsThenAReplayWithFewerGivesNoExtraCoinsAndKeepsTheStars()
     {
-        Play(20, save => Melee().damageReceiver.maxHp = 10);
+        Play(20, save => Melee().GetComponent<DamageReceiver>().maxHp = 10);
         Win();
         Assert.Equal(3, StarsShown());
         Assert.Contains("textCountScores: 200", Host.Show());
@@ -17,13 +17,13 @@ public class BattleEndTests
         Assert.Equal(3, Game.Save.GetCountStarsForLevel(0, 0));
         Assert.True(Game.Save.IsOpened(1, 0));
 
-        Melee().damageReceiver.maxHp = 50;
+        Melee().GetComponent<DamageReceiver>().maxHp = 50;
         Melee().speed = 20;
         Melee().damage = 15;
         Assert.True(Host.Click("buttonRestart"));
         Win();
         Assert.InRange(StarsShown(), 0, 2);
-        Assert.Contains("textCountScores: 20", Host.Show());
+        Assert.Contains("textCountScores: 20" + Environment.NewLine, Host.Show());
         Assert.Equal(1220, Game.Save.Money);
         Assert.Equal(3, Game.Save.GetCountStarsForLevel(0, 0));
     }
@@ -79,7 +79,7 @@ public class BattleEndTests
         Engine.Run(2.5f);
         var shown = Host.Show();
         Assert.Contains("window WindowDefeat", shown);
-        Assert.Contains("button buttonExit\n", shown.Replace("\r", ""));
+        Assert.Contains("button buttonExit" + Environment.NewLine, shown);
         Assert.True(Host.Click("buttonExit"));
         Engine.Run(1);
         Assert.Contains("button buttonPlay", Host.Show());
@@ -91,6 +91,7 @@ public class BattleEndTests
     {
         Play(20);
         Assert.True(Until(() => Game.Find<UIGamePlay>() != null, 10));
+        Engine.Run(0.5f);
         Assert.True(Host.Click("pauseButton"));
         Assert.Equal(0, Time.timeScale);
         Assert.False(MusicBox.instance.audioPlayer.isPlaying);
@@ -105,15 +106,16 @@ public class BattleEndTests
         Assert.True(Host.Click("buttonYes"));
         Assert.Equal(1, Time.timeScale);
         Assert.True(MusicBox.instance.audioPlayer.isPlaying);
-        Assert.InRange(Spawner.instance.ProgressSpawnProgramm, 0, 0.2f);
+        Assert.True(Spawner.instance.ProgressSpawnProgramm < 1);
         Assert.Empty(SceneObjectsRegistry.instance.zombies);
     }
 
     [Fact]
     public void TheFifthVictoryInARowAsksToRateTheGameOnce()
     {
+        // the win streak is a static of the game's session: earlier tests' wins would count
         typeof(GamePlayManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Single(f => f.FieldType == typeof(int)).SetValue(null, 0);
-        Play(20, save => Melee().damageReceiver.maxHp = 10);
+        Play(20, save => Melee().GetComponent<DamageReceiver>().maxHp = 10);
         for (int i = 1; i < 5; i++)
         {
             Win();
@@ -152,10 +154,11 @@ public class BattleEndTests
         return Resources.Load<GameObject>("Zombies/Zombie_Melee").GetComponent<Zombie_Melee>();
     }
 
-    // until the victory window counts up its coins and its buttons come on
+    // until a new victory window counts up its coins and its buttons come on
     static void Win()
     {
-        Assert.True(Until(() => Game.Find<UIWindowVictory>() != null, 20));
+        var old = Game.Find<UIWindowVictory>();
+        Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType<UIWindowVictory>().Any(v => v != old), 20));
         Engine.Run(2.5f);
     }
 

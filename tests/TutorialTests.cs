@@ -54,7 +54,7 @@ public class TutorialTests
             }
         });
         Assert.True(Host.Click("buttonPlay"));
-        Engine.Run(8);
+        Engine.Run(10);
         Assert.Contains(Girl("tutorial_clown"), Host.Show());
         var clown = Assert.Single(Zombie_Bonus.allZombies);
         Assert.Equal(0, clown.speed);

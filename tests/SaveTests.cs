@@ -1,0 +1,226 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Threading.Tasks;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests
+{
+    [Fact]
+    public void ProgressIsKeptAcrossARestart()
+    {
+        Game.Start("GamePlay", save =>
+        {
+            save.Money = 4321;
+            save.HomeUpgrade = 1;
+            save.WallUpgrade = 2;
+            save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_1);
+            save.UpgradeSpell(ID_Spell.TNT);
+            save.AddCountSpell(ID_Spell.TNT, 3);
+            save.AddSelectedSpell(ID_Spell.Mine);
+            save.SetCountStarsForCurrentLevel(2);
+            save.OpenNextLevel();
+            save.SelectNextLevel();
+            for (int i = 0; i < 3; i++)
+            {
+                save.SetTutorialAsCompleted(i);
+            }
+        });
+        Game.Restart("GamePlay");
+        var kept = Game.Save;
+        Assert.Equal(new[] { 4321, 1, 2, 0, 3, 2, 1, 0 }, new[] { kept.Money, kept.HomeUpgrade, kept.WallUpgrade,
+            kept.GetSpellUpgrade(ID_Spell.TNT), kept.GetCountSpells(ID_Spell.TNT), kept.GetCountStarsForLevel(0, 0),
+            kept.IndexSelectedLevel, kept.IndexSelectedSeason });
+        Assert.Equal(ID_Weapon.Gun, kept.GetInstancedWeaponForSlot(ID_SlotWeapon.Slot_1));
+        Assert.True(kept.IsSpellSelected(ID_Spell.Mine) && kept.IsOpened(1, 0));
+        Assert.True(kept.IsTutorialCompleted(2) && !kept.IsTutorialCompleted(3));
+    }
+
+    [Fact]
+    public void ASignedInPushThenPullRestoresTheSaveAndDeleteRemovesIt()
+    {
+        var loaded = new List<bool>();
+        GPS_CloudSaver.OnDataLoadedFromCloud += loaded.Add;
+        Game.Start("MainMenu", save => PlayGamesPlatform.SignInForTest());
+        Host.Click("Init");
+        Assert.True(Social.localUser.authenticated);
+        Game.Save.Money = 777;
+        Host.Click("PUSH");
+        Assert.True(PlayGamesPlatform.SavedGames.ContainsKey("GeneralGameSave"));
+
+        Game.Save.Money = 5;
+        Game.Save.Spins = 9;
+        Host.Click("PULL");
+        GPS_CloudSaver.OnDataLoadedFromCloud -= loaded.Add;
+        Assert.Equal(new[] { true }, loaded);
+        Assert.Equal(new[] { 777, 0 }, new[] { Game.Save.Money, Game.Save.Spins });
+
+        Host.Click("DELETE");
+        Assert.Empty(PlayGamesPlatform.SavedGames);
+        Game.Restart("MainMenu");
+        Assert.Equal(777, Game.Save.Money);
+    }
+
+    [Fact]
+    public void SignedOutTheCloudAndTheBoardReportFailure()
+    {
+        var events = new List<string>();
+        Action<bool> loaded = ok => events.Add("loaded " + ok);
+        Action saved = () => events.Add("saved");
+        GPS_CloudSaver.OnDataLoadedFromCloud += loaded;
+        GPS_CloudSaver.OnDataSavedInCloud += saved;
+        Game.Start("MainMenu");
+        Host.Click("Init");
+        Assert.False(Social.localUser.authenticated);
+        Game.Save.Money = 55;
+        Host.Click("PUSH");
+        Host.Click("PULL");
+        Host.Click("ReportValueToLeaderBoard");
+        GPS_CloudSaver.OnDataLoadedFromCloud -= loaded;
+        GPS_CloudSaver.OnDataSavedInCloud -= saved;
+        Assert.Equal(new[] { "saved", "loaded False" }, events);
+        Assert.Empty(PlayGamesPlatform.SavedGames);
+        Assert.Empty(PlayGamesPlatform.ReportedScores);
+        Assert.Equal(55, Game.Save.Money);
+    }
+
+    [Fact]
+    public void ASignedInOnlineVictoryReportsTheScore()
+    {
+        using var server = new HttpListener();
+        Game.Start("FirstScene", save =>
+        {
+            Ready(save, server, null);
+            save.MoneyEarnedByFactory = 250;
+            PlayGamesPlatform.SignInForTest();
+        });
+        Engine.Run(3);
+        Win();
+        int stars = Game.Save.GetCountStarsForLevel(0, 0);
+        Assert.InRange(stars, 1, 3);
+        Assert.Equal(new[] { ("LEADERBOARD_ID_PLACEHOLDER", (long)(stars * 1 + 25)) }, PlayGamesPlatform.ReportedScores);
+    }
+
+    [Fact]
+    public void DoubleCoinsPaysAgainOnlyWithAnAdLoaded()
+    {
+        using var server = new HttpListener();
+        Game.Start("GamePlay", save => Ready(save, server, null));
+        Win();
+        Assert.Empty(PlayGamesPlatform.ReportedScores);
+        var victory = Game.Find<UIWindowVictory>();
+        int money = Game.Save.Money;
+        int earned = int.Parse(victory.textCountScores.text);
+        Assert.True(earned > 0);
+
+        Host.Click("buttonToAdditionalFunc");
+        Engine.Run(1);
+        Assert.Equal(money, Game.Save.Money);
+        Assert.True(victory.buttonContinue.interactable && victory.buttonToAdditionalFunc.interactable);
+
+        AppodealAds.Unity.Api.Appodeal.LoadAdForTest();
+        Host.Click("buttonToAdditionalFunc");
+        Engine.Run(1);
+        Assert.Equal(money + earned, Game.Save.Money);
+        Assert.Equal((2 * earned).ToString(), victory.textCountScores.text);
+    }
+
+    [Fact]
+    public void FeedbackReachesItsServerAndAnEmptyMessageCannotBeSent()
+    {
+        using var server = new HttpListener();
+        var posted = new List<string>();
+        Game.Start("MainMenu", save => Ready(save, server, posted));
+        var feedback = Game.Find<UIFeedback>();
+        feedback.url = Environment.GetEnvironmentVariable("INTERNET_CHECK_URL");
+        Host.Click("buttonSwitchFeedback");
+        Assert.True(feedback.windowFeedback.activeSelf);
+        Assert.False(feedback.buttonSendFeedback.interactable);
+        Host.Type("textMessage", "the fence falls");
+        Assert.True(feedback.buttonSendFeedback.interactable);
+        Host.Click("buttonSendFeedback");
+        Engine.Run(1);
+        Assert.False(feedback.windowFeedback.activeSelf || feedback.buttonSendFeedback.interactable);
+        var form = WebUtility.UrlDecode(Assert.Single(posted));
+        Assert.StartsWith("name=test&data= >>>the fence falls<<< ==== SAVE AS JSON:{", form);
+        Assert.Contains("\"MoneyCount\":1000", form);
+
+        Host.Click("buttonSwitchFeedback");
+        Host.Type("textMessage", "x");
+        Host.Click("buttonCancelSendFeedback");
+        Assert.Equal("", feedback.textMessage.text);
+        Assert.False(feedback.windowFeedback.activeSelf || feedback.buttonSendFeedback.interactable);
+
+        Game.Find<tester>().url = feedback.url;
+        Host.Click("UploadCurrentSaves");
+        Engine.Run(1);
+        Assert.Equal(2, posted.Count);
+        Assert.Contains("MoneyCount", WebUtility.UrlDecode(posted[1]));
+    }
+
+    [Fact]
+    public void TheUnlockCommandUnlocksOnlyALockedKnownWeapon()
+    {
+        Game.Start("FirstScene");
+        var go = new GameObject("commands");
+        go.SetActive(false);
+        var commander = go.AddComponent<CMD_Commander>();
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        typeof(CMD_Commander).GetField("commandsOnAwake", flags).SetValue(commander, new[] { "unlock weapon Gun2", "unlock weapon Gun" });
+        typeof(CMD_Commander).GetField("commandsOnStart", flags).SetValue(commander, new[] { "unlock weapon Laser9", "upgrade weapon Gun3", "hello" });
+        var weapons = (ID_Weapon[])Enum.GetValues(typeof(ID_Weapon));
+        var grades = Array.ConvertAll(weapons, Game.Save.GetWeaponUpgrade);
+        go.SetActive(true);
+        Engine.Run(0.1f);
+        grades[(int)ID_Weapon.Gun2] = 0;
+        Assert.Equal(grades, Array.ConvertAll(weapons, Game.Save.GetWeaponUpgrade));
+    }
+
+    // Игрок после обучения с пушкой в первом слоте; сеть есть: свой сервер на этой машине запоминает присланное
+    static void Ready(UserSaves save, HttpListener server, List<string> posted)
+    {
+        for (int i = 0; i < 25; i++)
+        {
+            save.SetTutorialAsCompleted(i);
+        }
+        save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
+        UIWindowVictory.countVictoryInRow = 0;
+        var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        var url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+        free.Stop();
+        server.Prefixes.Add(url);
+        server.Start();
+        Task.Run(() =>
+        {
+            while (server.IsListening)
+            {
+                var context = server.GetContext();
+                if (context.Request.HttpMethod == "POST")
+                {
+                    posted.Add(new StreamReader(context.Request.InputStream).ReadToEnd());
+                }
+                context.Response.OutputStream.Write(new byte[] { 111, 107 });
+                context.Response.Close();
+            }
+        });
+        Environment.SetEnvironmentVariable("INTERNET_CHECK_URL", url);
+    }
+
+    // Бой первого уровня до окна победы и его подсчёта
+    static void Win()
+    {
+        Engine.Run(1);
+        Assert.True(Host.Click("buttonPlay"));
+        for (int t = 0; t < 60 && Game.Find<UIWindowVictory>() == null; t++)
+        {
+            Engine.Run(1);
+        }
+        Assert.NotNull(Game.Find<UIWindowVictory>());
+        Engine.Run(4);
+    }
+}
