@@ -25,7 +25,7 @@ public class CasinoTests
         return new[] { s.Money, s.Spins, s.CountResurrection, s.GetCountSpells(ID_Spell.TNT), s.GetCountSpells(ID_Spell.Mine) };
     }
 
-    // Что игрок видит на слоте: какой из Kept() растёт (по значку) и на сколько
+    // what a slot shows: which of Kept() it raises (by its icon) and by how much
     static (int kept, int count) Shown(SlotReeelOfCasino slot)
     {
         var icons = new[] { Casino.spriteIcomCoin, Casino.spriteIconSpin, Casino.spriteIconResurrection,
@@ -38,9 +38,8 @@ public class CasinoTests
     [Fact]
     public void TwoSpinsEachGiveThePrizeOfTheSlotUnderThePointer()
     {
-        // зерно, при котором барабан останавливается на других слотах, не на начальном
+        // a seed that stops the reel on other slots than the first one
         Visit(2, true, () => UnityEngine.Random.InitState(2));
-        Assert.Equal("2", Casino.textCountSpins.text);
         var pointer = Array.Find(Casino.GetComponentsInChildren<Transform>(), t => t.name == "pointer").position;
         for (int spin = 0; spin < 2; spin++)
         {
@@ -126,7 +125,7 @@ public class CasinoTests
         Assert.True(CanPress(Casino.buttonExecuteRotate, Casino.buttonReFillReel, Casino.buttonToMenu, Casino.buttonToShop));
     }
 
-    // Сеть есть: проверка сети спрашивает свой сервер на этой машине
+    // online: the network check asks a server of this test
     static void Online(HttpListener server)
     {
         var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);

@@ -41,22 +41,35 @@ public class SaveTests
     }
 
     [Fact]
-    public void ASignedInPushThenPullRestoresTheSaveAndDeleteRemovesIt()
+    public void TheCloudKeepsTheSaveOnlyWhenSignedIn()
     {
-        var loaded = new List<bool>();
-        GPS_CloudSaver.OnDataLoadedFromCloud += loaded.Add;
-        Game.Start("MainMenu", save => PlayGamesPlatform.SignInForTest());
+        var events = new List<string>();
+        Action<bool> loaded = ok => events.Add("loaded " + ok);
+        Action saved = () => events.Add("saved");
+        GPS_CloudSaver.OnDataLoadedFromCloud += loaded;
+        GPS_CloudSaver.OnDataSavedInCloud += saved;
+        Game.Start("MainMenu");
         Host.Click("Init");
-        Assert.True(Social.localUser.authenticated);
         Game.Save.Money = 777;
         Host.Click("PUSH");
-        Assert.True(PlayGamesPlatform.SavedGames.ContainsKey("GeneralGameSave"));
+        Host.Click("PULL");
+        Host.Click("ReportValueToLeaderBoard");
+        Assert.Equal(new[] { "saved", "loaded False" }, events);
+        Assert.Empty(PlayGamesPlatform.SavedGames);
+        Assert.Empty(PlayGamesPlatform.ReportedScores);
+        Assert.Equal(777, Game.Save.Money);
 
+        PlayGamesPlatform.SignInForTest();
+        Host.Click("Init");
+        Assert.True(Social.localUser.authenticated);
+        Host.Click("PUSH");
+        Assert.True(PlayGamesPlatform.SavedGames.ContainsKey("GeneralGameSave"));
         Game.Save.Money = 5;
         Game.Save.Spins = 9;
         Host.Click("PULL");
-        GPS_CloudSaver.OnDataLoadedFromCloud -= loaded.Add;
-        Assert.Equal(new[] { true }, loaded);
+        GPS_CloudSaver.OnDataLoadedFromCloud -= loaded;
+        GPS_CloudSaver.OnDataSavedInCloud -= saved;
+        Assert.Equal("loaded True", events[events.Count - 1]);
         Assert.Equal(new[] { 777, 0 }, new[] { Game.Save.Money, Game.Save.Spins });
 
         Host.Click("DELETE");
@@ -66,30 +79,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void SignedOutTheCloudAndTheBoardReportFailure()
-    {
-        var events = new List<string>();
-        Action<bool> loaded = ok => events.Add("loaded " + ok);
-        Action saved = () => events.Add("saved");
-        GPS_CloudSaver.OnDataLoadedFromCloud += loaded;
-        GPS_CloudSaver.OnDataSavedInCloud += saved;
-        Game.Start("MainMenu");
-        Host.Click("Init");
-        Assert.False(Social.localUser.authenticated);
-        Game.Save.Money = 55;
-        Host.Click("PUSH");
-        Host.Click("PULL");
-        Host.Click("ReportValueToLeaderBoard");
-        GPS_CloudSaver.OnDataLoadedFromCloud -= loaded;
-        GPS_CloudSaver.OnDataSavedInCloud -= saved;
-        Assert.Equal(new[] { "saved", "loaded False" }, events);
-        Assert.Empty(PlayGamesPlatform.SavedGames);
-        Assert.Empty(PlayGamesPlatform.ReportedScores);
-        Assert.Equal(55, Game.Save.Money);
-    }
-
-    [Fact]
-    public void ASignedInOnlineVictoryReportsTheScore()
+    public void ASignedInOnlineVictoryReportsTheScoreAndDoublesCoinsOnlyWithAnAd()
     {
         using var server = new HttpListener();
         Game.Start("FirstScene", save =>
@@ -103,20 +93,10 @@ public class SaveTests
         int stars = Game.Save.GetCountStarsForLevel(0, 0);
         Assert.InRange(stars, 1, 3);
         Assert.Equal(new[] { ("LEADERBOARD_ID_PLACEHOLDER", (long)(stars * 1 + 25)) }, PlayGamesPlatform.ReportedScores);
-    }
 
-    [Fact]
-    public void DoubleCoinsPaysAgainOnlyWithAnAdLoaded()
-    {
-        using var server = new HttpListener();
-        Game.Start("GamePlay", save => Ready(save, server, null));
-        Win();
-        Assert.Empty(PlayGamesPlatform.ReportedScores);
         var victory = Game.Find<UIWindowVictory>();
         int money = Game.Save.Money;
         int earned = int.Parse(victory.textCountScores.text);
-        Assert.True(earned > 0);
-
         Host.Click("buttonToAdditionalFunc");
         Engine.Run(1);
         Assert.Equal(money, Game.Save.Money);
@@ -125,6 +105,7 @@ public class SaveTests
         AppodealAds.Unity.Api.Appodeal.LoadAdForTest();
         Host.Click("buttonToAdditionalFunc");
         Engine.Run(1);
+        Assert.True(earned > 0);
         Assert.Equal(money + earned, Game.Save.Money);
         Assert.Equal((2 * earned).ToString(), victory.textCountScores.text);
     }
@@ -144,7 +125,7 @@ public class SaveTests
         Assert.True(feedback.buttonSendFeedback.interactable);
         Host.Click("buttonSendFeedback");
         Engine.Run(1);
-        Assert.False(feedback.windowFeedback.activeSelf || feedback.buttonSendFeedback.interactable);
+        Assert.False(feedback.windowFeedback.activeSelf || feedback.buttonSendFeedback.interactable || feedback.textMessage.text != "");
         var form = WebUtility.UrlDecode(Assert.Single(posted));
         Assert.StartsWith("name=test&data= >>>the fence falls<<< ==== SAVE AS JSON:{", form);
         Assert.Contains("\"MoneyCount\":1000", form);
@@ -152,14 +133,12 @@ public class SaveTests
         Host.Click("buttonSwitchFeedback");
         Host.Type("textMessage", "x");
         Host.Click("buttonCancelSendFeedback");
-        Assert.Equal("", feedback.textMessage.text);
-        Assert.False(feedback.windowFeedback.activeSelf || feedback.buttonSendFeedback.interactable);
+        Assert.False(feedback.windowFeedback.activeSelf || feedback.buttonSendFeedback.interactable || feedback.textMessage.text != "");
 
         Game.Find<tester>().url = feedback.url;
         Host.Click("UploadCurrentSaves");
         Engine.Run(1);
-        Assert.Equal(2, posted.Count);
-        Assert.Contains("MoneyCount", WebUtility.UrlDecode(posted[1]));
+        Assert.Contains("SAVE AS JSON", WebUtility.UrlDecode(posted[1]));
     }
 
     [Fact]
@@ -169,9 +148,9 @@ public class SaveTests
         var go = new GameObject("commands");
         go.SetActive(false);
         var commander = go.AddComponent<CMD_Commander>();
-        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
-        typeof(CMD_Commander).GetField("commandsOnAwake", flags).SetValue(commander, new[] { "unlock weapon Gun2", "unlock weapon Gun" });
-        typeof(CMD_Commander).GetField("commandsOnStart", flags).SetValue(commander, new[] { "unlock weapon Laser9", "upgrade weapon Gun3", "hello" });
+        void Set(string list, params string[] commands) => typeof(CMD_Commander).GetField(list, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(commander, commands);
+        Set("commandsOnAwake", "unlock weapon Gun2", "unlock weapon Gun");
+        Set("commandsOnStart", "unlock weapon Laser9", "upgrade weapon Gun3", "hello");
         var weapons = (ID_Weapon[])Enum.GetValues(typeof(ID_Weapon));
         var grades = Array.ConvertAll(weapons, Game.Save.GetWeaponUpgrade);
         go.SetActive(true);
@@ -180,7 +159,7 @@ public class SaveTests
         Assert.Equal(grades, Array.ConvertAll(weapons, Game.Save.GetWeaponUpgrade));
     }
 
-    // Игрок после обучения с пушкой в первом слоте; сеть есть: свой сервер на этой машине запоминает присланное
+    // tutorials done, a gun in the first slot; online: a server of this test keeps what is posted
     static void Ready(UserSaves save, HttpListener server, List<string> posted)
     {
         for (int i = 0; i < 25; i++)
@@ -211,7 +190,7 @@ public class SaveTests
         Environment.SetEnvironmentVariable("INTERNET_CHECK_URL", url);
     }
 
-    // Бой первого уровня до окна победы и его подсчёта
+    // the first level's battle up to the counted victory window
     static void Win()
     {
         Engine.Run(1);

@@ -65,6 +65,19 @@ public class SpellTests
     }
 
     [Fact]
+    public void AHigherGradeGivesTheSpellMorePower()
+    {
+        // удар молнии бьёт на 20: на грейде 0 зомби с 30 выживает, на грейде 1 (сила 1.5) гибнет
+        Battle(0, ID_Spell.LightingHit);
+        Game.Save.UpgradeSpell(ID_Spell.LightingHit);
+        var zombie = FirstZombie();
+        Vector2 at = zombie.transform.position;
+        Assert.True(Host.Drag("LightingHit", at.x, at.y));
+        Engine.Run(0.5f);
+        Assert.DoesNotContain(zombie, Zombies());
+    }
+
+    [Fact]
     public void WithoutChargesASpellDoesNothing()
     {
         Battle(0, ID_Spell.Freeze);
