@@ -200,7 +200,7 @@ public static class GamePlayScene
             var slot = slotObject.AddComponent<HomeWeaponSlot>();
             slot.id = (ID_SlotWeapon)i;
             slot.weaponsConfig = s_Config;
-            slot.button = MakeButton("buttonSlot_" + i, slotObject.transform);
+            slot.button = Scenes.Button(slotObject, "buttonSlot_" + i);
             slot.weapons = GamePlayData.SlotWeapons(i);
             slot.prefabWeaponTools = s_WeaponTools;
             slot.gradeHomeForUnlock = GamePlayData.SlotHomeGrades[i];
@@ -679,12 +679,14 @@ public static class GamePlayScene
         {
             typeof(Task_Weapon_slot), typeof(Task_Instance_Any_Weapon), typeof(Task_Click_Shop), typeof(Task_Open_SpellTab),
             typeof(TaskClickUpgradeSpell), typeof(TaskClickAddSpell), typeof(Task_Select_Spell), typeof(Task_wait_Close_Shop),
-            typeof(TaskWaitShowSecondPos), typeof(Task_Click_UpgradeShop), typeof(Task_Click_Shop2), typeof(Task_SelectLocked_Spell),
-            typeof(Task_Click_Home), typeof(Task_Click_AddBox), typeof(Task_Click_SellBottles), typeof(Task_Click_UpFactory),
-            typeof(Task_Click_Casino)
+            typeof(TaskWaitShowSecondPos), typeof(Task_Click_UpgradeShop), typeof(Task_Click_Shop2), typeof(Task_Click_Home),
+            typeof(Task_Click_AddBox), typeof(Task_Click_SellBottles), typeof(Task_Click_UpFactory), typeof(Task_Click_Casino)
         })
         {
-            Build.Fill(Prefab("Tutorial/" + type.Name).AddComponent(type));
+            var task = (TutorialTaskBase)Prefab("Tutorial/" + type.Name).AddComponent(type);
+            // задачи в окнах, пока ждут, закрывают кнопки базы за окном
+            task.useDisableAllButtons = !(task is TutorialClickButton);
+            Build.Fill(task);
         }
 
         var play = Prefab("Tutorial/Task_Click_Play");
@@ -693,7 +695,8 @@ public static class GamePlayScene
         foreach (var path in new[] { "Tutorial/Task_Click_Upgrade", "Tutorial/Task_Click_Upgrade2" })
         {
             var go = Prefab(path);
-            Component task = path.EndsWith("2") ? go.AddComponent<Task_Click_Upgrade2>() : go.AddComponent<Task_Click_Upgrade>();
+            TutorialTaskBase task = path.EndsWith("2") ? go.AddComponent<Task_Click_Upgrade2>() : go.AddComponent<Task_Click_Upgrade>();
+            task.useDisableAllButtons = true;
             Build.Fill(task);
         }
 
@@ -749,14 +752,6 @@ public static class GamePlayScene
         var collider = go.AddComponent<Collider2D>();
         collider.radius = radius;
         return collider;
-    }
-
-    public static Button MakeButton(string name, Transform parent)
-    {
-        var go = Build.Go(name, parent);
-        var button = go.AddComponent<Button>();
-        button.targetGraphic = go.AddComponent<Image>();
-        return button;
     }
 
     static GameObject SpriteObject(string name, Transform parent)

@@ -9,6 +9,8 @@ public static class ShopWindow
     public static void Register(ConfigWeaponsList config)
     {
         var weaponItem = Item("UI/ShopWeaponItem");
+        // у оружия нет кнопки докупки зарядов
+        weaponItem.GetComponent<ShopWeaponItem>().buttonAdd.gameObject.SetActive(false);
 
         var spellItem = Item("UI/ShopSpellItem");
         var spellView = spellItem.GetComponent<ShopWeaponItem>();
@@ -19,7 +21,7 @@ public static class ShopWindow
 
         var moneyItem = Build.Prefab("UI/ShopMoneyItem");
         var moneyView = moneyItem.AddComponent<ShopMoneyItem>();
-        moneyView.iapButton = GamePlayScene.MakeButton("iapButton", moneyItem.transform).gameObject.AddComponent<IAPButton>();
+        moneyView.iapButton = Scenes.Button(moneyItem, "iapButton").gameObject.AddComponent<IAPButton>();
         Build.Fill(moneyView);
 
         var go = Build.Prefab("Windows/UIWindowShop");
@@ -53,7 +55,7 @@ public static class ShopWindow
         {
             moneyPacks = GamePlayData.MoneyPacks(GamePlayScene.Icon("coins")),
             warningMessageObj = warning,
-            buttonCkeckInternet = GamePlayScene.MakeButton("buttonCkeckInternet", warning.transform)
+            buttonCkeckInternet = Scenes.Button(warning, "buttonCkeckInternet")
         };
         Tab(shop.moneyTap, "Money", moneyItem, go, scroll, group);
         shop.unlockedContentByGradeShop = GamePlayData.UnlockedContentByGradeShop();

@@ -21,13 +21,21 @@ public static class Host
         }
         Register();
         Engine.LoadSceneNow(scene);
-        Engine.Frame();
+        Engine.Run(0.5f); // the scene loads its music before the first command
         string line;
         while (!Engine.Quitting && (line = Console.ReadLine()) != null)
         {
-            if (!Command(line.Trim()))
+            try
             {
-                break;
+                if (!Command(line.Trim()))
+                {
+                    break;
+                }
+            }
+            catch (Exception e)
+            {
+                // as Unity's event system: an error in a handler is logged and the game goes on
+                Debug.LogException(e);
             }
         }
     }

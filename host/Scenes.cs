@@ -29,10 +29,15 @@ public static class Scenes
         glowSegment = Build.Prefab("Casino/GlowSegment");
         Build.Add<SpriteRenderer>(glowSegment);
         Build.Add<TimeDestructor>(glowSegment);
+        // выигранное в первом вращении заклинание (mustHaveSpell, Mine) игрок ставит в слот магазина
+        var selectLocked = Build.Add<Task_SelectLocked_Spell>(Build.Prefab("Casino/Task_SelectLocked_Spell"));
+        selectLocked.expectedSpell = ID_Spell.Mine;
+        selectLocked.useDisableAllButtons = true;
         casinoTutorial = new TutorialTaskBase[]
         {
             Build.Add<Task_Click_Rotate>(Build.Prefab("Casino/Task_Click_Rotate")),
             Build.Add<Task_Click_Shop3>(Build.Prefab("Casino/Task_Click_Shop3")),
+            selectLocked,
         };
 
         // Иконки языков: в JSON ссылок на спрайты нет
@@ -61,7 +66,7 @@ public static class Scenes
         var general = Build.Go("GeneralManager").AddComponent<GeneralManager>();
         general.loadingFadeInPrefab = fadeIn;
         general.loadingFadeOUTPrefab = fadeOut;
-        Set(general, "prefabProcessingScreen", processingScreen);
+        GamePlayData.Set(general, "prefabProcessingScreen", processingScreen);
 
         var musicObject = Build.Go("MusicBox");
         var music = musicObject.AddComponent<MusicBox>();
@@ -194,8 +199,8 @@ public static class Scenes
             Build.Add<SpriteRenderer>(backgrounds.backgrounds[i]);
             Build.Add<RandomSprite>(backgrounds.backgrounds[i]).srites = new[] { Sprite("day"), Sprite("night") };
         }
-        Set(map, "m_BgOfSeason", backgrounds);
-        Set(map, "m_SeasonNumberLevel", seasonNumber);
+        GamePlayData.Set(map, "m_BgOfSeason", backgrounds);
+        GamePlayData.Set(map, "m_SeasonNumberLevel", seasonNumber);
         Build.Add<LevelNumber>(Build.Go("levelNumber", mapObject.transform));
         var seasonAndLevel = Build.Go("seasonAndLevelNumber", mapObject.transform);
         seasonAndLevel.AddComponent<Text>();
@@ -206,6 +211,8 @@ public static class Scenes
     static void Casino()
     {
         Common();
+        // заклинания в магазине казино перетаскиваются через CameraController
+        UnityEngine.Camera.main.gameObject.AddComponent<CameraController>();
         var casinoObject = Build.Go("UIWindowCasino");
         var casino = casinoObject.AddComponent<UIWindowCasino>();
         casino.priceOneRotate = new PriceBySpins { spins = 1 };
@@ -278,10 +285,6 @@ public static class Scenes
         return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
     }
 
-    public static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    }
 }
 
 // Клип "Rotate" аниматора барабана: быстрый оборот за 0.4 с, каждый слот проходит под указателем

@@ -59,8 +59,8 @@ public static class Windows
         {
             rateUs.buttonsStar[i] = Scenes.Button(rateUs.gameObject, "star" + (i + 1));
         }
-        Scenes.Set(rateUs, "m_GooglePlayAppUrl", "https://play.google.com/store/apps/details?id=com.zombieranch");
-        Scenes.Set(rateUs, "m_AppStoreAppUrl", "https://apps.apple.com/app/zombieranch");
+        GamePlayData.Set(rateUs, "m_GooglePlayAppUrl", "https://play.google.com/store/apps/details?id=com.zombieranch");
+        GamePlayData.Set(rateUs, "m_AppStoreAppUrl", "https://apps.apple.com/app/zombieranch");
         Build.Fill(rateUs, alternativeClose);
 
         var girl = Window<UIWindowGirlTalk>(ID_Window.UIWindowGirlTalk, null);
@@ -136,7 +136,7 @@ public static class Windows
         {
             buttons[i] = Scenes.Button(tunerObject, type + "Volume" + (i + 1));
         }
-        Scenes.Set(tuner, "buttons", buttons);
+        GamePlayData.Set(tuner, "buttons", buttons);
         Build.Fill(tuner);
 
         var toggleObject = Build.Go(type + "On", go.transform);

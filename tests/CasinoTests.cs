@@ -118,6 +118,8 @@ public class CasinoTests
 
         Host.Click("buttonToShop");
         Assert.NotNull(Game.Find<UIWindowShop>());
+        Assert.False(Game.Save.GetAbstractStringState("CasinoTutorCompleted"));
+        Host.Drag("ShopSpellItem(Clone)", "SpellSlot_1", 3);   // the won Mine
         Assert.True(Game.Save.GetAbstractStringState("CasinoTutorCompleted"));
         Assert.False(Casino.buttonToMenu.gameObject.activeSelf);
         Host.Click("buttonClose");

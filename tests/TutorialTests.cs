@@ -1,5 +1,7 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class TutorialTests
@@ -97,5 +99,37 @@ public class TutorialTests
         Game.Restart("GamePlay");
         Assert.Null(Game.Find<TutorialManager>());
         Assert.DoesNotContain("(can't be pressed)", Host.Show().Split('\n').First(l => l.StartsWith("button buttonShop")));
+    }
+
+    [Fact]
+    public void TheFourthLevelsBaseStepsFreeOneButtonEachAndEndTheTutorial()
+    {
+        Game.Start("GamePlay", save =>
+        {
+            save.Money = 5000;
+            save.IndexSelectedLevel = 3;
+            foreach (var step in GamePlayData.TutorialSteps().Where(s => s.targetLevel < 3))
+            {
+                save.SetTutorialAsCompleted(step.id);
+            }
+        });
+        var meta = UIMetaGame.instance;
+        var factory = FactoryUI.instance;
+        Button[] own = { UIHome.instance.buttonUpgrade, factory.buttonBuyBox, factory.buttonSellBottels, factory.buttonUpgrade, meta.buttonToCasino };
+        string[] said = { "tutorial_home", "tutorial_box", "tutorial_bottles", "tutorial_factory", "tutorial_casino" };
+        var rest = new[] { meta.buttonPlay, meta.buttonShop, Shop.instance.buttonUpgrade, UIWall.instance.buttonUpgrade, Home.instance.firstWeaponSlot.button };
+        for (int i = 0; i < own.Length; i++)
+        {
+            Assert.Contains(Girl(said[i]), Host.Show());
+            Assert.Equal(new[] { own[i] }, own.Concat(rest).Where(b => b.interactable));
+            own[i].OnPointerClick(new PointerEventData());
+            Engine.Run(0.5f);
+        }
+        // последний шаг отдал кнопки назад, обучение пройдено, и игрок уходит в казино
+        Assert.True(rest.All(b => b.interactable));
+        Assert.True(Game.Save.GetAbstractStringState("AllTutorialsCompleted"));
+        Assert.Equal(new[] { 1, 2, 1 }, new[] { Game.Save.HomeUpgrade, Game.Save.CountBoxes, Game.Save.FactoryUpgrade });
+        Engine.Run(1);
+        Assert.NotNull(Game.Find<UIWindowCasino>());
     }
 }

@@ -26,6 +26,7 @@ public class UIWindowVictory : UIWindowCompleteLevel
     protected override void Start()
     {
         base.Start();
+        UIWindowDefeat.countDefeatInRow = 0;
 
         buttonContinue.onClick.AddListener(OnClickContinue);
         UpdateStartActive();
