@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Threading.Tasks;
 using AppodealAds.Unity.Api;
 using UnityEngine;
 using Xunit;
@@ -23,7 +22,7 @@ public class AdTests
             save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
             var level = Resources.Load<ConfigSpawnProgram>("SpawnPrograms/Season_0/Level_0");
             level.waves = new[] { level.waves[0] };
-            Online(server);
+            Game.Online(server);
         });
         Appodeal.LoadAdForTest();
         Assert.True(Host.Click("buttonPlay"));
@@ -57,26 +56,5 @@ public class AdTests
         }
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<T>(), w => w != old);
         Engine.Run(3);
-    }
-
-    // online: the network check asks a server of this test
-    static void Online(HttpListener server)
-    {
-        var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        var url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-        free.Stop();
-        server.Prefixes.Add(url);
-        server.Start();
-        Task.Run(() =>
-        {
-            while (server.IsListening)
-            {
-                var context = server.GetContext();
-                context.Response.OutputStream.Write(new byte[] { 111, 107 });
-                context.Response.Close();
-            }
-        });
-        Environment.SetEnvironmentVariable("INTERNET_CHECK_URL", url);
     }
 }

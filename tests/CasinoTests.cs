@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -80,7 +79,7 @@ public class CasinoTests
     public void AnAdForSpinsPaysOnceLoadedThenCountsDown()
     {
         using var server = new HttpListener();
-        Visit(0, true, () => Online(server));
+        Visit(0, true, () => Game.Online(server));
         Host.Click("buttonExecuteRotate");
         Host.Click("watchAd");
         Engine.Run(1);
@@ -125,26 +124,5 @@ public class CasinoTests
         Host.Click("buttonClose");
         Engine.Run(1);
         Assert.True(CanPress(Casino.buttonExecuteRotate, Casino.buttonReFillReel, Casino.buttonToMenu, Casino.buttonToShop));
-    }
-
-    // online: the network check asks a server of this test
-    static void Online(HttpListener server)
-    {
-        var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        var url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-        free.Stop();
-        server.Prefixes.Add(url);
-        server.Start();
-        Task.Run(() =>
-        {
-            while (server.IsListening)
-            {
-                var context = server.GetContext();
-                context.Response.OutputStream.Write(new byte[] { 111, 107 });
-                context.Response.Close();
-            }
-        });
-        Environment.SetEnvironmentVariable("INTERNET_CHECK_URL", url);
     }
 }

@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 
 // Plays the game as the host does: a new start on a save of the test's own, in a folder of its own
@@ -39,6 +44,37 @@ static class Game
         typeof(UserSaves).GetField("s_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Engine.LoadSceneNow(scene);
         Engine.Run(1);
+    }
+
+    // online: the network check asks SERVER, a server of the test on this machine, which keeps what is posted
+    public static void Online(HttpListener server, List<string> posted = null)
+    {
+        var port = new TcpListener(IPAddress.Loopback, 0);
+        port.Start();
+        var url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+        port.Stop();
+        server.Prefixes.Add(url);
+        server.Start();
+        Task.Run(() =>
+        {
+            try
+            {
+                while (server.IsListening)
+                {
+                    var context = server.GetContext();
+                    if (posted != null && context.Request.HttpMethod == "POST")
+                    {
+                        posted.Add(new StreamReader(context.Request.InputStream).ReadToEnd());
+                    }
+                    context.Response.OutputStream.Write(Encoding.ASCII.GetBytes("ok"));
+                    context.Response.Close();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        });
+        Environment.SetEnvironmentVariable("INTERNET_CHECK_URL", url);
     }
 
     public static T Find<T>() where T : UnityEngine.Object

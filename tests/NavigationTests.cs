@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,35 +11,6 @@ using Xunit;
 public class NavigationTests
 {
     static string Scene => SceneManager.GetActiveScene().name;
-
-    // A local server that answers the network check; INTERNET_CHECK_URL points at it
-    static HttpListener Online(out string url)
-    {
-        var port = new TcpListener(IPAddress.Loopback, 0);
-        port.Start();
-        url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-        port.Stop();
-        var server = new HttpListener();
-        server.Prefixes.Add(url);
-        server.Start();
-        Task.Run(() =>
-        {
-            while (server.IsListening)
-            {
-                try
-                {
-                    var context = server.GetContext();
-                    context.Response.OutputStream.Write(Encoding.ASCII.GetBytes("ok"));
-                    context.Response.Close();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-            }
-        });
-        return server;
-    }
 
     static void SignInWithCloudMoney(int money)
     {
@@ -52,7 +22,7 @@ public class NavigationTests
     [Fact]
     public void SignedInFirstScenePullsTheCloudSaveOncePerDeviceThenTheBasePushesOnTheWayToTheCasino()
     {
-        using (Online(out string url))
+        using (var server = new HttpListener())
         {
             Game.Start("FirstScene", save =>
             {
@@ -62,7 +32,7 @@ public class NavigationTests
                     save.OpenNextLevel();
                     save.SelectNextLevel();
                 }
-                Environment.SetEnvironmentVariable("INTERNET_CHECK_URL", url);
+                Game.Online(server);
                 SignInWithCloudMoney(7777);
             });
             Engine.Run(3);

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
 using System.Reflection;
-using System.Threading.Tasks;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
@@ -168,26 +166,7 @@ public class SaveTests
         }
         save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
         UIWindowVictory.countVictoryInRow = 0;
-        var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        var url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-        free.Stop();
-        server.Prefixes.Add(url);
-        server.Start();
-        Task.Run(() =>
-        {
-            while (server.IsListening)
-            {
-                var context = server.GetContext();
-                if (context.Request.HttpMethod == "POST")
-                {
-                    posted.Add(new StreamReader(context.Request.InputStream).ReadToEnd());
-                }
-                context.Response.OutputStream.Write(new byte[] { 111, 107 });
-                context.Response.Close();
-            }
-        });
-        Environment.SetEnvironmentVariable("INTERNET_CHECK_URL", url);
+        Game.Online(server, posted);
     }
 
     // the first level's battle up to the counted victory window
