@@ -56,7 +56,6 @@ public static class Host
         }
         var invariant = CultureInfo.InvariantCulture;
         float x, y;
-        int n;
         switch (words[0])
         {
             case "quit":
@@ -72,7 +71,7 @@ public static class Host
                 }
                 break;
             case "click":
-                if (words.Length == 2 || (words.Length == 3 && int.TryParse(words[2], out n)))
+                if (words.Length == 2 || (words.Length == 3 && int.TryParse(words[2], out _)))
                 {
                     Click(words[1], words.Length == 3 ? int.Parse(words[2]) : 1);
                     return true;
@@ -93,7 +92,7 @@ public static class Host
                     Drag(words[1], x, y);
                     return true;
                 }
-                if (words.Length == 3 || (words.Length == 4 && int.TryParse(words[3], out n)))
+                if (words.Length == 3 || (words.Length == 4 && int.TryParse(words[3], out _)))
                 {
                     Drag(words[1], words[2], words.Length == 4 ? int.Parse(words[3]) : 1);
                     return true;

@@ -6,11 +6,9 @@ namespace AppodealAds.Unity.Common
     public interface IRewardedVideoAdListener
     {
         void onRewardedVideoLoaded(bool precache);
-        void onRewardedVideoFailedToLoad();
         void onRewardedVideoShown();
         void onRewardedVideoFinished(double amount, string name);
         void onRewardedVideoClosed(bool finished);
-        void onRewardedVideoExpired();
     }
 }
 

@@ -16,7 +16,7 @@ namespace DragonBones
 
         public AnimationState Play(string animationName = null, int playTimes = -1)
         {
-            lastAnimationState = new AnimationState { name = animationName, playTimes = playTimes };
+            lastAnimationState = new AnimationState();
             return lastAnimationState;
         }
 
@@ -28,8 +28,6 @@ namespace DragonBones
 
     public class AnimationState
     {
-        public string name;
-        public int playTimes;
         public float _duration = 0.5f;
     }
 }

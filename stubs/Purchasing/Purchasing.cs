@@ -13,11 +13,6 @@ namespace UnityEngine.Purchasing
         PaymentDeclined = 5
     }
 
-    public class ProductDefinition
-    {
-        public string id;
-    }
-
     public class ProductMetadata
     {
         public string localizedPriceString;
@@ -25,7 +20,6 @@ namespace UnityEngine.Purchasing
 
     public class Product
     {
-        public ProductDefinition definition;
         public ProductMetadata metadata;
     }
 
@@ -82,7 +76,7 @@ namespace UnityEngine.Purchasing
             if (!m_Products.TryGetValue(productID, out Product product))
             {
                 string price = "$" + productID.Sum(c => c) % 10 + ".99";
-                product = new Product { definition = new ProductDefinition { id = productID }, metadata = new ProductMetadata { localizedPriceString = price } };
+                product = new Product { metadata = new ProductMetadata { localizedPriceString = price } };
                 m_Products[productID] = product;
             }
             return product;

@@ -59,7 +59,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time => (float)Engine.s_Time;
-        public static float unscaledTime => (float)Engine.s_Unscaled;
         public static float deltaTime { get; internal set; } = (float)Engine.FrameTime;
         public static float unscaledDeltaTime { get; internal set; } = (float)Engine.FrameTime;
         public static float timeScale { get; set; } = 1;
@@ -105,7 +104,6 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0,
         HideInHierarchy = 1
     }
 

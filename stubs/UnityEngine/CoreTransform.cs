@@ -22,10 +22,6 @@ namespace UnityEngine
 
         public Transform root => m_Parent == null ? this : m_Parent.root;
 
-        public int childCount => m_Children.Count;
-
-        public Transform GetChild(int index) => m_Children[index];
-
         public Vector3 position
         {
             get { return m_Parent == null ? localPosition : m_Parent.TransformPoint(localPosition); }
@@ -52,14 +48,7 @@ namespace UnityEngine
 
         public Vector3 right => rotation * new Vector3(1, 0, 0);
 
-        public Vector3 up => rotation * new Vector3(0, 1, 0);
-
         internal Vector3 lossyScale => m_Parent == null ? localScale : Mul(m_Parent.lossyScale, localScale);
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {

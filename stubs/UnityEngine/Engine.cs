@@ -32,8 +32,6 @@ namespace UnityEngine
 
         public static bool Quitting { get; set; }
 
-        public static IEnumerable<GameObject> AllGameObjects => s_Objects.Where(go => !go.m_Destroyed && !IsAsset(go)).ToList();
-
         public static void Reset()
         {
             // as when the player closes: objects get OnDisable/OnDestroy, so they leave the static events

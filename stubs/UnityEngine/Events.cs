@@ -46,7 +46,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0, T1>> m_Calls = new List<UnityAction<T0, T1>>();
 
         public void AddListener(UnityAction<T0, T1> call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => m_Calls.RemoveAll(c => c.Equals(call));
         public void RemoveAllListeners() => m_Calls.Clear();
 
         public void Invoke(T0 arg0, T1 arg1)

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         internal static readonly List<Collider2D> s_All = new List<Collider2D>();
 
-        public Vector2 offset;
         public float radius = 0.5f;
         public bool isTrigger;
 
@@ -16,7 +15,7 @@ namespace UnityEngine
             s_All.Add(this);
         }
 
-        internal Vector2 center => (Vector2)transform.position + offset;
+        internal Vector2 center => transform.position;
 
         public Bounds bounds => new Bounds(center, new Vector3(radius * 2, radius * 2, 0));
     }

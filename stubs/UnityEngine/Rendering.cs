@@ -6,17 +6,15 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public readonly List<string> triggers = new List<string>();
-        readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 
         public void SetTrigger(string name) => triggers.Add(name);
-        public void SetBool(string name, bool value) => m_Bools[name] = value;
-        public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool value) && value;
+        public void SetBool(string name, bool value)
+        {
+        }
     }
 
     public class Renderer : Behaviour
     {
-        public int sortingOrder;
-
         public Bounds bounds => new Bounds(transform.position, Vector3.one);
     }
 
@@ -28,15 +26,13 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        readonly Vector3[] m_Positions = new Vector3[2];
-
-        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public Vector3 GetPosition(int index) => m_Positions[index];
+        public void SetPosition(int index, Vector3 position)
+        {
+        }
     }
 
     public enum ParticleSystemStopBehavior
     {
-        StopEmittingAndClear,
         StopEmitting
     }
 
