@@ -88,12 +88,9 @@ public static class GamePlayScene
 
     static void BuildScene()
     {
-        // статические списки живут между загрузками, как при отключённой перезагрузке домена
-        HomeWeaponSlot.allSlots.Clear();
-        Zombie_Bonus.allZombies.Clear();
         Scenes.Managers(true);
 
-        var loader = Root("ResourcesLoader");
+        var loader = Build.Go("ResourcesLoader");
         var resources = loader.AddComponent<ResourcesLoader>();
         resources.prefabs = new[]
         {
@@ -109,17 +106,16 @@ public static class GamePlayScene
         resources.destoyedWalls = Enumerable.Range(0, GameConfig.countWallGrades).Select(g => Load(new UpgradedObject { upgrade = g }, "Walls/WallDestroyed_" + g)).ToArray();
         resources.weapons = Values<ID_Weapon>().Select(id => Load(new WeaponLoadData { type = id }, WeaponPath(id))).ToArray();
 
-        var cameraObject = Root("Main Camera");
+        var cameraObject = Build.Go("Main Camera");
         cameraObject.transform.position = new Vector3(8, -1.5f, -10);
         var camera = cameraObject.AddComponent<CameraController>();
         camera.minPosX = 8;
         camera.maxPosX = 20;
         camera.gamePosition = new Vector3(0, -1.5f, -10);
 
-        var registry = Root("SceneObjectsRegistry");
-        registry.AddComponent<SceneObjectsRegistry>();
+        Build.Go("SceneObjectsRegistry").AddComponent<SceneObjectsRegistry>();
 
-        var spawnerObject = Root("Spawner");
+        var spawnerObject = Build.Go("Spawner");
         var spawner = spawnerObject.AddComponent<Spawner>();
         spawner.points = new[] { -3.5f, -2f, -0.5f }.Select((y, i) => new PointSpawnConfig
         {
@@ -128,10 +124,10 @@ public static class GamePlayScene
         }).ToArray();
         GamePlayData.Set(spawner, "seasonsProgramsSpawn", s_Programs);
 
-        var wall = WallObject();
-        var home = HomeObject(out GameObject slotsRoot);
+        WallObject();
+        HomeObject();
 
-        var managerObject = Root("GamePlayManager");
+        var managerObject = Build.Go("GamePlayManager");
         var manager = managerObject.AddComponent<GamePlayManager>();
         manager.prefabUIGamePlay = s_UIGamePlay.GetComponent<UIGamePlay>();
         manager.prefabUIMetaGame = s_UIMetaGame.GetComponent<UIMetaGame>();
@@ -141,28 +137,14 @@ public static class GamePlayScene
         manager.prefabUIWall = s_UIWall;
         manager.prefab_FX_GO = s_Smoke;
 
-        var tutorial = Root("TutorialManager");
-        tutorial.AddComponent<TutorialManager>().steps = GamePlayData.TutorialSteps();
+        Build.Go("TutorialManager").AddComponent<TutorialManager>().steps = GamePlayData.TutorialSteps();
 
-        var decor = Decor();
-
-        // порядок Awake как у Unity по DefaultExecutionOrder: загрузчик, камера, спавнер, забор, дом, менеджер, слоты дома
-        foreach (var go in new[] { loader, registry, cameraObject, spawnerObject, wall, home, managerObject, slotsRoot, tutorial, decor })
-        {
-            go.SetActive(true);
-        }
+        Decor();
     }
 
-    static GameObject Root(string name)
+    static void WallObject()
     {
-        var go = Build.Go(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    static GameObject WallObject()
-    {
-        var go = Root("Wall");
+        var go = Build.Go("Wall");
         At(go.transform, 1, -2);
         go.layer = LayerBuilding;
         Collider(go, 1.5f);
@@ -172,12 +154,11 @@ public static class GamePlayScene
         wall.takeDamagePoint = At(Build.Go("takeDamagePoint", go.transform), -0.8f, 0, true);
         wall.prefabFXDestoroy = s_Prefabs["Effects/WallDestroyFX"];
         Build.Fill(wall);
-        return go;
     }
 
-    static GameObject HomeObject(out GameObject slotsRoot)
+    static void HomeObject()
     {
-        var go = Root("Home");
+        var go = Build.Go("Home");
         At(go.transform, 7, -1.7f);
         go.layer = LayerBuilding;
         Collider(go, 2);
@@ -188,8 +169,7 @@ public static class GamePlayScene
         home.pointLaunchAmmo = At(Build.Go("pointLaunchAmmo", go.transform), -1, 1, true);
         home.resurrectionPusher = s_Prefabs["Effects/ResurrectionPusher"];
 
-        slotsRoot = Build.Go("WeaponsSlotsRoot", go.transform);
-        slotsRoot.SetActive(false);
+        var slotsRoot = Build.Go("WeaponsSlotsRoot", go.transform);
         home.WeaponsSlotsRoot = slotsRoot.transform;
         var positions = new[] { new Vector2(-2, 1.7f), new Vector2(-1.5f, -1.3f), new Vector2(-1, 0.7f), new Vector2(0, 2.2f) };
         var slots = new HomeWeaponSlot[GamePlayData.SlotHomeGrades.Length];
@@ -215,16 +195,14 @@ public static class GamePlayScene
         }
         home.firstWeaponSlot = slots[0];
         home.secondWeaponSlot = slots[1];
-        return go;
     }
 
     // облака за базой сдвигаются за камерой
-    static GameObject Decor()
+    static void Decor()
     {
-        var go = Root("Clouds");
+        var go = Build.Go("Clouds");
         At(go.transform, 10, 3);
         GamePlayData.Set(go.AddComponent<ParallaxEffect>(), "m_Renderer", go.AddComponent<SpriteRenderer>());
-        return go;
     }
 
     // ---------- Эффекты, снаряды, заклинания ----------

@@ -15,10 +15,7 @@ public class AdTests
         UIWindowVictory.countVictoryInRow = 0;
         Game.Start("GamePlay", save =>
         {
-            foreach (var step in GamePlayData.TutorialSteps())
-            {
-                save.SetTutorialAsCompleted(step.id);
-            }
+            Game.PastTheTutorials(save);
             save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
             var level = Resources.Load<ConfigSpawnProgram>("SpawnPrograms/Season_0/Level_0");
             level.waves = new[] { level.waves[0] };

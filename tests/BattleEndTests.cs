@@ -134,10 +134,7 @@ public class BattleEndTests
     {
         Game.Start("GamePlay", save =>
         {
-            foreach (var step in GamePlayData.TutorialSteps())
-            {
-                save.SetTutorialAsCompleted(step.id);
-            }
+            Game.PastTheTutorials(save);
             save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
             Resources.Load<ConfigWeaponsList>("Configs/WeaponsList").weapons[0].distanceByGrades = Enumerable.Repeat(gunRange, 6).ToArray();
             var level = Resources.Load<ConfigSpawnProgram>("SpawnPrograms/Season_0/Level_0");

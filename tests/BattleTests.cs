@@ -75,10 +75,7 @@ public class BattleTests
     {
         Game.Start("GamePlay", save =>
         {
-            foreach (var step in GamePlayData.TutorialSteps())
-            {
-                save.SetTutorialAsCompleted(step.id);
-            }
+            Game.PastTheTutorials(save);
             save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
             Resources.Load<ConfigWeaponsList>("Configs/WeaponsList").weapons[0].distanceByGrades = Enumerable.Repeat(gunRange, 6).ToArray();
             foreach (var wave in Level().waves)

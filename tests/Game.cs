@@ -46,6 +46,15 @@ static class Game
         Engine.Run(1);
     }
 
+    // a player who has done every tutorial step
+    public static void PastTheTutorials(UserSaves save)
+    {
+        foreach (var step in GamePlayData.TutorialSteps())
+        {
+            save.SetTutorialAsCompleted(step.id);
+        }
+    }
+
     // online: the network check asks SERVER, a server of the test on this machine, which keeps what is posted
     public static void Online(HttpListener server, List<string> posted = null)
     {

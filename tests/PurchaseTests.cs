@@ -12,10 +12,7 @@ public class PurchaseTests
     {
         Game.Start("GamePlay", save =>
         {
-            foreach (var step in GamePlayData.TutorialSteps())
-            {
-                save.SetTutorialAsCompleted(step.id);
-            }
+            Game.PastTheTutorials(save);
             more?.Invoke(save);
         });
     }

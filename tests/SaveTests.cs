@@ -160,10 +160,7 @@ public class SaveTests
     // tutorials done, a gun in the first slot; online: a server of this test keeps what is posted
     static void Ready(UserSaves save, HttpListener server, List<string> posted)
     {
-        for (int i = 0; i < 25; i++)
-        {
-            save.SetTutorialAsCompleted(i);
-        }
+        Game.PastTheTutorials(save);
         save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
         UIWindowVictory.countVictoryInRow = 0;
         Game.Online(server, posted);

@@ -12,10 +12,7 @@ public class ShopTests
         Game.Start("GamePlay", save =>
         {
             save.Money = money;
-            foreach (var step in GamePlayData.TutorialSteps())
-            {
-                save.SetTutorialAsCompleted(step.id);
-            }
+            Game.PastTheTutorials(save);
             more?.Invoke(save);
         });
         Assert.True(Host.Click("buttonShop"));

@@ -13,10 +13,7 @@ public class WeaponSlotTests
         {
             save.Money = money;
             save.SetWeaponUpgrade(ID_Weapon.Gun2, 0);
-            foreach (var step in GamePlayData.TutorialSteps())
-            {
-                save.SetTutorialAsCompleted(step.id);
-            }
+            Game.PastTheTutorials(save);
             for (int i = 0; i < inSlots.Length; i++)
             {
                 save.AddInstancedWeapon(inSlots[i], (ID_SlotWeapon)i);
