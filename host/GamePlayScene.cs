@@ -503,10 +503,8 @@ public static class GamePlayScene
         var go = Build.Prefab("UI/UIGamePlay");
         var ui = go.AddComponent<UIGamePlay>();
         ui.WallBar_HP = Build.Go("WallBar_HP", Build.Go("WallBar", go.transform).transform).AddComponent<Image>();
-        Build.Fill(ui);
         // окно боя не закрывается альтернативной кнопкой
-        ui.alternativeButtonClose.gameObject.SetActive(false);
-        ui.alternativeButtonClose = null;
+        Build.Fill(ui, "alternativeButtonClose");
         ui.indicatorManualShooting.enabled = false;
 
         var spellsObject = Build.Go("UISpells", go.transform);
