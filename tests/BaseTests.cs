@@ -140,22 +140,38 @@ public class BaseTests
         Assert.False(factory.buttonBuyBox.gameObject.activeSelf);
     }
 
-    [Fact]
-    public void TheCarTurnsBottlesIntoCoinsOnlyWhenThereAreSome()
+    // time passes for the factory: the save's stop point moves back, then the base is built again
+    static FactoryUI FactoryAfter(int minutes)
     {
-        Base(1000, save => save.CountBottels = 16);
-        var factory = Game.Find<FactoryUI>();
-        Assert.True(factory.boxes[1].bottels[1].activeSelf);
-        Press(factory.buttonSellBottels);
-        Engine.Run(2.5f);
-        Assert.Equal(7400, Game.Save.Money);
-        Assert.Equal(6400, Game.Save.MoneyEarnedByFactory);
-        Assert.Equal(0, Game.Save.CountBottels);
-        Assert.False(factory.boxes[1].bottels[1].activeSelf);
+        var save = JsonUtility.FromJson<UserSave>(Game.Save.GetSavedDataAsJsonString());
+        save.timePointStopFactoryWork -= TimeSpan.FromMinutes(minutes).Ticks;
+        Game.Save.SetSavedDataFromJsonString(JsonUtility.ToJson(save));
+        Game.Restart("GamePlay");
+        return Game.Find<FactoryUI>();
+    }
 
+    [Fact]
+    public void TheFactoryFillsItsBoxesInTimeAndTheCarSellsTheBottles()
+    {
+        Base(5000);
+        var factory = Game.Find<FactoryUI>();
+        Assert.Equal("5600", factory.priceSell.text);
+        Press(factory.buttonBuyBox);
+        Assert.Equal(14, Game.Save.CountBottels);
+
+        factory = FactoryAfter(60);
+        Assert.Equal("10400", factory.priceSell.text);
+        Assert.True(factory.boxes[1].bottels[11].activeSelf);
+        Assert.False(factory.boxes[1].bottels[12].activeSelf);
         Press(factory.buttonSellBottels);
         Engine.Run(2.5f);
-        Assert.Equal(7400, Game.Save.Money);
+        Assert.Equal(15000, Game.Save.Money);
+        Assert.Equal(10400, Game.Save.MoneyEarnedByFactory);
+        Assert.Equal("0", factory.priceSell.text);
+
+        Press(factory.buttonUpgrade);
+        Assert.Equal("1600", FactoryAfter(10).priceSell.text);
+        Assert.Equal("11200", FactoryAfter(600).priceSell.text);
     }
 
     [Fact]

@@ -8,12 +8,12 @@ public class CasinoTests
 {
     static UIWindowCasino Casino => UIWindowCasino.instance;
 
-    static void Visit(int spins, bool tutorDone = true, Action prepare = null)
+    static void Visit(int spins, Action prepare = null)
     {
         Game.Start("Casino", save =>
         {
             save.Spins = spins;
-            save.SetAbstractStringState(tutorDone, "CasinoTutorCompleted");
+            save.SetAbstractStringState(true, "CasinoTutorCompleted");
             prepare?.Invoke();
         });
     }
@@ -38,7 +38,7 @@ public class CasinoTests
     public void TwoSpinsEachGiveThePrizeOfTheSlotUnderThePointer()
     {
         // a seed that stops the reel on other slots than the first one
-        Visit(2, true, () => UnityEngine.Random.InitState(2));
+        Visit(2, () => UnityEngine.Random.InitState(2));
         var pointer = Array.Find(Casino.GetComponentsInChildren<Transform>(), t => t.name == "pointer").position;
         for (int spin = 0; spin < 2; spin++)
         {
@@ -79,7 +79,7 @@ public class CasinoTests
     public void AnAdForSpinsPaysOnceLoadedThenCountsDown()
     {
         using var server = new HttpListener();
-        Visit(0, true, () => Game.Online(server));
+        Visit(0, () => Game.Online(server));
         Host.Click("buttonExecuteRotate");
         Host.Click("watchAd");
         Engine.Run(1);
@@ -105,7 +105,7 @@ public class CasinoTests
     [Fact]
     public void TheFirstVisitsTutorialEndsInCasinoTutorCompleted()
     {
-        Visit(1, false);
+        Game.Start("Casino");
         Assert.True(CanPress(Casino.buttonExecuteRotate));
         Assert.False(CanPress(Casino.buttonToShop) || CanPress(Casino.buttonReFillReel) || CanPress(Casino.buttonToMenu));
 

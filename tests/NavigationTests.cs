@@ -118,6 +118,14 @@ public class NavigationTests
     }
 
     [Fact]
+    public void TheMainMenusShopOpensTheShop()
+    {
+        Game.Start("MainMenu");
+        Assert.True(Host.Click("buttonShop"));
+        Assert.NotNull(Game.Find<UIWindowShop>());
+    }
+
+    [Fact]
     public void QuittingIsAskedRefusedThenAcceptedInTheMainMenuAndTheBase()
     {
         Game.Start("MainMenu");

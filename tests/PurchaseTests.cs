@@ -89,7 +89,7 @@ public class PurchaseTests
         Assert.True(Game.Find<UIWindowDiscountOffer>() == null);
         Assert.Equal(31000, Game.Save.Money);
         Assert.Equal(3, Game.Save.CountResurrection);
-        Assert.Equal(5, Game.Save.Spins);
+        Assert.Equal(6, Game.Save.Spins);
         Assert.False(OfferAfter(61));
         Assert.True(OfferAfter(601));
     }

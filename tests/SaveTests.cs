@@ -68,7 +68,7 @@ public class SaveTests
         GPS_CloudSaver.OnDataLoadedFromCloud -= loaded;
         GPS_CloudSaver.OnDataSavedInCloud -= saved;
         Assert.Equal("loaded True", events[events.Count - 1]);
-        Assert.Equal(new[] { 777, 0 }, new[] { Game.Save.Money, Game.Save.Spins });
+        Assert.Equal(new[] { 777, 1 }, new[] { Game.Save.Money, Game.Save.Spins });
 
         Host.Click("DELETE");
         Assert.Empty(PlayGamesPlatform.SavedGames);

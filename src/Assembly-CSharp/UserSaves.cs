@@ -141,8 +141,9 @@ public class UserSaves
         get { return save.factoryUpgrade; }
         set
         {
+            int countBottels = CountBottels;
             save.factoryUpgrade = Mathf.Clamp(value, 0, UserSave.maxIndexFactoryUpgrade);
-            Save();
+            CountBottels = countBottels;
         }
     }
 
@@ -151,21 +152,40 @@ public class UserSaves
         get { return save.countBoxes; }
         set
         {
+            int countBottels = CountBottels;
             save.countBoxes = value;
-            Save();
+            CountBottels = countBottels;
         }
     }
 
+    // Завод делает бутылки, пока ящики не полны: timePointStopFactoryWork - момент, когда они будут полны
     public int CountBottels
     {
-        get { return save.countBottels; }
+        get
+        {
+            long ticksToStop = save.timePointStopFactoryWork - DateTime.Now.ToFileTime();
+            int notMadeYet = ticksToStop > 0 ? (int)Math.Ceiling((double)ticksToStop / TicksForOneBottel) : 0;
+            return Math.Max(MaxCountBottels - notMadeYet, 0);
+        }
         set
         {
             save.countBottels = value;
+            save.timePointStopFactoryWork = DateTime.Now.ToFileTime() + (MaxCountBottels - value) * TicksForOneBottel;
             Save();
             if (OnChangeCountBottels != null)
                 OnChangeCountBottels();
         }
+    }
+
+    private int MaxCountBottels
+    {
+        get { return Math.Min(save.countBoxes * GameConfig.AmountOfBox, UserSave.MaxCountBottels); }
+    }
+
+    // каждый уровень завода делает бутылку быстрее
+    private long TicksForOneBottel
+    {
+        get { return TimeSpan.FromSeconds(GameConfig.secondsForOneBottel).Ticks / (save.factoryUpgrade + 1); }
     }
 
     public long TimePointGetOneSpin

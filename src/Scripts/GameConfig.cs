@@ -17,6 +17,8 @@ public static class GameConfig {
 
     public const byte maxCountBoxes = 4;
     public const int AmountOfBox = 14;
+    //время изготовления одной бутылки заводом без улучшений, в секундах
+    public const int secondsForOneBottel = 300;
     public const int priceOneBottel = 400;
     public const int aditionalMoneyForFirstLevel = 2000;
     public const byte countWallGrades = 8;

@@ -31,7 +31,7 @@ public class SceneObjectsRegistry : MonoBehaviour
             ChangeCountZombie();
     }
 
-    // убрать всех зомби и снаряды боя; без события о числе зомби: бой уже закончен, новой победы нет
+    // убрать всех зомби, снаряды и бонусы боя; без события о числе зомби: бой уже закончен, новой победы нет
     public void ClearScene()
     {
         foreach (Zombie zombie in FindObjectsOfType<Zombie>())
@@ -40,6 +40,8 @@ public class SceneObjectsRegistry : MonoBehaviour
             Destroy(zombie.gameObject);
         foreach (Projectile projectile in FindObjectsOfType<Projectile>())
             Destroy(projectile.gameObject);
+        foreach (BonusItem bonus in FindObjectsOfType<BonusItem>())
+            Destroy(bonus.gameObject);
 
         zombies.Clear();
     }

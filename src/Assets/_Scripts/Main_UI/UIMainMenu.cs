@@ -14,9 +14,9 @@ public class UIMainMenu : MonoBehaviour
         {
             UIFactory.MakeWindow(ID_Window.WindowSetting, () => { });
         });
-        buttonSetting.onClick.AddListener(() =>
+        buttonShop.onClick.AddListener(() =>
         {
-
+            UIFactory.MakeWindow(ID_Window.UIWindowShop);
         });
 
     }

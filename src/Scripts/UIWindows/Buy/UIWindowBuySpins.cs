@@ -199,7 +199,7 @@ public class UIWindowBuySpins : UIWindow
             TimeSpan timeSpanPassed = GetTimeSpanFromLastAD();
             TimeSpan remainingTime = timeSpanReload.Subtract(timeSpanPassed);
 
-            textTimer.text = $"{remainingTime.Minutes}:{remainingTime.Seconds}";
+            textTimer.text = $"{remainingTime.Minutes}:{remainingTime.Seconds:00}";
 
             yield return new WaitForSeconds(1);
 
