@@ -643,6 +643,9 @@ public static class GamePlayScene
         factory.colorForNewBox = new Color(0.5f, 0.5f, 0.5f, 1);
         factory.deleyCarIn = 1;
         factory.deleyCarPot = 1;
+        // цена коробки на кнопке покупки: после последней коробки кнопка скрыта вместе с ценой
+        factory.buttonBuyBox = Scenes.Button(go, "buttonBuyBox");
+        factory.textPriceOfBox = Build.Go("textPriceOfBox", factory.buttonBuyBox.transform).AddComponent<Text>();
         Build.Fill(factory);
         return go;
     }

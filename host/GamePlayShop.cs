@@ -59,6 +59,8 @@ public static class ShopWindow
         };
         Tab(shop.moneyTap, "Money", moneyItem, go, scroll, group);
         shop.unlockedContentByGradeShop = GamePlayData.UnlockedContentByGradeShop();
+        // верхняя панель базы скрыта, пока открыт магазин: у окна свой счётчик монет
+        Build.Add<TextMoneyCounter>(Build.Go("Coins", go.transform));
         Build.Fill(shop);
     }
 

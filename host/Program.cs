@@ -284,11 +284,9 @@ public static class Host
         {
             if (selectable is Button || selectable is Toggle)
             {
-                var can = selectable.enabled && selectable.interactable
-                    && (selectable.targetGraphic == null || selectable.targetGraphic.enabled);
                 var on = selectable is Toggle toggle ? (toggle.isOn ? " on" : " off") : "";
                 text.AppendLine((selectable is Button ? "button " : "toggle ") + selectable.gameObject.name + on
-                    + (can ? "" : " (can't be pressed)"));
+                    + (selectable.CanBeClicked() ? "" : " (can't be pressed)"));
             }
         }
         Console.Write(text);

@@ -121,7 +121,14 @@ public static class Scenes
         Common();
         var manager = Build.Go("FirstSceneManager");
         Build.Add<FirstSceneManager>(manager);
-        Build.Add<CMD_Commander>(manager);
+        var commander = Build.Add<CMD_Commander>(manager);
+        // the setting GAME_COMMANDS: commands separated by ';', run on start as the inspector's commandsOnStart
+        var commands = Environment.GetEnvironmentVariable("GAME_COMMANDS");
+        if (commands != null)
+        {
+            GamePlayData.Set(commander, "commandsOnStart",
+                commands.Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries));
+        }
     }
 
     static void MainMenu()
@@ -148,7 +155,11 @@ public static class Scenes
         Button(debug, "SHOW_LEADER_BOARD").onClick.AddListener(gps.SHOW_LEADER_BOARD);
         var test = Build.Add<tester>(debug);
         test.wwwFormForTest.url = test.url;
-        test.wwwFormForTest.fields = new tester.FieldOfRequest[0];
+        test.wwwFormForTest.fields = new[]
+        {
+            new tester.FieldOfRequest { name = "name", value = test.fileName },
+            new tester.FieldOfRequest { name = "data", value = test.descriptionOfSave }
+        };
         Button(debug, "DownloadDataFrom").onClick.AddListener(test.DownloadDataFrom);
         Button(debug, "UploadDataTo").onClick.AddListener(test.UploadDataTo);
         Button(debug, "UploadCurrentSaves").onClick.AddListener(test.UploadCurrentSaves);

@@ -79,11 +79,21 @@ public static class Windows
         Build.Fill(Window<UIWindowNewSeason>(ID_Window.UIWindowNewSeason, "NewSeason"), alternativeClose);
 
         var discount = Window<UIWindowDiscountOffer>(ID_Window.UIWindowDiscountOffer, "DiscountOffer");
-        discount.butttonPurshase = Scenes.Button(discount.gameObject, "butttonPurshase").gameObject.AddComponent<IAPButton>();
-        Build.Fill(discount.butttonPurshase);
+        discount.butttonPurshase = PriceButton(discount.gameObject, "butttonPurshase");
         Build.Fill(discount);
 
-        Build.Fill(Window<UIWindow3DiscountOffer>(ID_Window.UIWindow3DiscountOffer, "Discount3Offer"), alternativeClose);
+        var discount3 = Window<UIWindow3DiscountOffer>(ID_Window.UIWindow3DiscountOffer, "Discount3Offer");
+        var offerMoney = new[] { 3000, 15000, 50000 };
+        for (int i = 0; i < offerMoney.Length; i++)
+        {
+            var id = (IAP_Product_ID.money_discount_offer_0 + i).ToString();
+            var offer = Build.Go("offer" + i, discount3.transform).AddComponent<UIDiscountOffer>();
+            offer.iapButton = PriceButton(offer.gameObject, id);
+            offer.iapButton.productId = id;
+            offer.amountMoney = offerMoney[i];
+            Build.Fill(offer);
+        }
+        Build.Fill(discount3, alternativeClose);
 
         return Loads();
     }
@@ -161,11 +171,18 @@ public static class Windows
     static ButtonBuyCountebleItems Pack(UIWindow window, IAP_Product_ID id, int count)
     {
         var item = Build.Go("item_" + id, window.transform);
-        var button = Scenes.Button(item, id.ToString()).gameObject.AddComponent<IAPButton>();
+        var button = PriceButton(item, id.ToString());
         button.productId = id.ToString();
-        Build.Fill(button);
         Count(item, count);
         return new ButtonBuyCountebleItems { buttonBuy = button, count = count };
+    }
+
+    // Кнопка покупки с ценой магазина в priceText (IAPButton.UpdateText)
+    static IAPButton PriceButton(GameObject parent, string name)
+    {
+        var button = Scenes.Button(parent, name).gameObject.AddComponent<IAPButton>();
+        button.priceText = Build.Go("priceText", button.transform).AddComponent<Text>();
+        return button;
     }
 
     static void Count(GameObject item, int count)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
@@ -142,17 +141,17 @@ public class SaveTests
     [Fact]
     public void TheUnlockCommandUnlocksOnlyALockedKnownWeapon()
     {
-        Game.Start("FirstScene");
-        var go = new GameObject("commands");
-        go.SetActive(false);
-        var commander = go.AddComponent<CMD_Commander>();
-        void Set(string list, params string[] commands) => typeof(CMD_Commander).GetField(list, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(commander, commands);
-        Set("commandsOnAwake", "unlock weapon Gun2", "unlock weapon Gun");
-        Set("commandsOnStart", "unlock weapon Laser9", "upgrade weapon Gun3", "hello");
         var weapons = (ID_Weapon[])Enum.GetValues(typeof(ID_Weapon));
-        var grades = Array.ConvertAll(weapons, Game.Save.GetWeaponUpgrade);
-        go.SetActive(true);
-        Engine.Run(0.1f);
+        int[] grades = null;
+        Environment.SetEnvironmentVariable("GAME_COMMANDS", "unlock weapon Gun2; unlock weapon Gun;unlock weapon Laser9;upgrade weapon Gun3;hello");
+        try
+        {
+            Game.Start("FirstScene", save => grades = Array.ConvertAll(weapons, save.GetWeaponUpgrade));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_COMMANDS", null);
+        }
         grades[(int)ID_Weapon.Gun2] = 0;
         Assert.Equal(grades, Array.ConvertAll(weapons, Game.Save.GetWeaponUpgrade));
     }

@@ -68,7 +68,6 @@ namespace UnityEngine
             PlayerPrefs.ResetCache();
             Input.ResetStandIn();
             Physics2D.ResetStandIn();
-            Social.ResetStandIn();
             UnityEngine.Purchasing.CodelessIAPStoreListener.ResetStandIn();
             GooglePlayGames.PlayGamesPlatform.ResetStandIn();
             AppodealAds.Unity.Api.Appodeal.ResetStandIn();

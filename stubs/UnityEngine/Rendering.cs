@@ -57,24 +57,13 @@ namespace UnityEngine
         [SerializeField] bool m_Loop = true;
 
         public MainModule main => new MainModule(this);
-        public bool isPlaying { get; private set; }
 
         public void Play(bool withChildren = true)
         {
-            foreach (ParticleSystem system in Systems(withChildren))
-            {
-                system.isPlaying = true;
-            }
         }
 
         public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
         {
-            foreach (ParticleSystem system in Systems(withChildren))
-            {
-                system.isPlaying = false;
-            }
         }
-
-        ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
     }
 }

@@ -13,11 +13,6 @@ namespace UnityEngine
         public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
 
         public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
-
-        // Активация платформы живёт весь процесс, как флаг isInited у GPS_Manager; своё состояние держит каждая платформа
-        public static void ResetStandIn()
-        {
-        }
     }
 }
 

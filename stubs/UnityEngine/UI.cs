@@ -45,7 +45,7 @@ namespace UnityEngine.UI
         public Graphic targetGraphic;
 
         // Как в Unity: клик доходит, только если объект активен, включён, интерактивен и его графика ловит луч
-        protected bool CanBeClicked()
+        public bool CanBeClicked()
         {
             return enabled && gameObject.activeInHierarchy && interactable && (targetGraphic == null || targetGraphic.enabled);
         }
@@ -90,7 +90,7 @@ namespace UnityEngine.UI
                 m_IsOn = value;
                 if (group != null && group.enabled && group.gameObject.activeInHierarchy && enabled && gameObject.activeInHierarchy)
                 {
-                    if (m_IsOn || (!group.AnyTogglesOn() && !group.allowSwitchOff))
+                    if (m_IsOn || !group.AnyTogglesOn())
                     {
                         m_IsOn = true;
                         group.NotifyToggleOn(this);
@@ -111,8 +111,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : MonoBehaviour
     {
-        public bool allowSwitchOff;
-
         public bool AnyTogglesOn()
         {
             foreach (Toggle toggle in FindObjectsOfType<Toggle>())
