@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Net;
 using AppodealAds.Unity.Api;
@@ -43,15 +42,11 @@ public class AdTests
         var melee = Resources.Load<GameObject>("Zombies/Zombie_Melee").GetComponent<Zombie_Melee>();
         melee.speed = gunReaches ? 1 : 20;
         melee.damage = gunReaches ? 10 : 50;
-        for (int t = 0; t < 60 && !UnityEngine.Object.FindObjectsOfType<T>().Any(w => w != old); t++)
+        foreach (var gun in UnityEngine.Object.FindObjectsOfType<GunBase>())
         {
-            foreach (var gun in UnityEngine.Object.FindObjectsOfType<GunBase>())
-            {
-                gun.DistanceAttack = gunReaches ? 20 : 0;
-            }
-            Engine.Run(1);
+            gun.DistanceAttack = gunReaches ? 20 : 0;
         }
-        Assert.Contains(UnityEngine.Object.FindObjectsOfType<T>(), w => w != old);
+        Assert.True(Game.Until(() => UnityEngine.Object.FindObjectsOfType<T>().Any(w => w != old), 60));
         Engine.Run(3);
     }
 }

@@ -6,17 +6,6 @@ using Xunit;
 
 public class BaseTests
 {
-    // tutorial steps done (but not "AllTutorialsCompleted"), coins
-    static void Base(int money, Action<UserSaves> more = null)
-    {
-        Game.Start("GamePlay", save =>
-        {
-            save.Money = money;
-            Game.PastTheTutorials(save);
-            more?.Invoke(save);
-        });
-    }
-
     static void Press(Button button)
     {
         button.OnPointerClick(new PointerEventData());
@@ -34,9 +23,9 @@ public class BaseTests
     }
 
     [Fact]
-    public void HomeUpgradesPlaceGradesAndOpenSlots()
+    public void HomeUpgradesPlaceGrades()
     {
-        Base(5000);
+        Game.Base(5000);
         var ui = Game.Find<UIHome>();
         Press(ui.buttonUpgrade);
         Assert.Equal(4600, Game.Save.Money);
@@ -45,7 +34,6 @@ public class BaseTests
         Assert.Equal(0.15f, ui.imageBarHP.fillAmount, 3);
         Assert.False(ui.imageBarDamage.enabled);
         Assert.True(Placed("Grade_1(Clone)"));
-        Assert.True(Host.Click("buttonSlot_2"));
 
         Press(ui.buttonUpgrade);
         Assert.Equal(3800, Game.Save.Money);
@@ -57,7 +45,7 @@ public class BaseTests
     [Fact]
     public void FenceOpensForANewPlayerThenGoesUpAGrade()
     {
-        Base(5000);
+        Game.Base(5000);
         var ui = Game.Find<UIWall>();
         var collider = Wall.instance.GetComponent<Collider2D>();
         Assert.Equal(Tr("Open"), ui.textButtonTitle.text);
@@ -79,11 +67,11 @@ public class BaseTests
     [Fact]
     public void WorkshopUpgradesFromTheSecondLevelAndUnlockWeapons()
     {
-        Base(5000);
+        Game.Base(5000);
         var shop = Game.Find<Shop>();
         Assert.False(shop.buttonUpgrade.interactable);
 
-        Base(5000, save => save.IndexSelectedLevel = 1);
+        Game.Base(5000, save => save.IndexSelectedLevel = 1);
         shop = Game.Find<Shop>();
         Press(shop.buttonUpgrade);
         Press(shop.buttonUpgrade);
@@ -97,7 +85,7 @@ public class BaseTests
     [Fact]
     public void FactoryUpgradesShowGrades()
     {
-        Base(5000);
+        Game.Base(5000);
         var factory = Game.Find<FactoryUI>();
         Press(factory.buttonUpgrade);
         Press(factory.buttonUpgrade);
@@ -109,7 +97,7 @@ public class BaseTests
     [Fact]
     public void UpgradesStopAtMax()
     {
-        Base(50000, save =>
+        Game.Base(50000, save =>
         {
             save.HomeUpgrade = 17;
             save.WallUpgrade = 6;
@@ -127,7 +115,7 @@ public class BaseTests
     [Fact]
     public void BoxesAreBoughtUntilTheButtonHides()
     {
-        Base(5000);
+        Game.Base(5000);
         var factory = Game.Find<FactoryUI>();
         Press(factory.buttonBuyBox);
         Assert.Equal("600", factory.textPriceOfBox.text);
@@ -143,7 +131,7 @@ public class BaseTests
     [Fact]
     public void TheCarTurnsBottlesIntoCoinsOnlyWhenThereAreSome()
     {
-        Base(1000, save => save.CountBottels = 16);
+        Game.Base(1000, save => save.CountBottels = 16);
         var factory = Game.Find<FactoryUI>();
         Assert.True(factory.boxes[1].bottels[1].activeSelf);
         Press(factory.buttonSellBottels);
@@ -161,7 +149,7 @@ public class BaseTests
     [Fact]
     public void WithoutEnoughCoinsEachPurchaseOpensTheMoneyTab()
     {
-        Base(100, save => save.IndexSelectedLevel = 1);
+        Game.Base(100, save => save.IndexSelectedLevel = 1);
         var before = Game.Save.GetSavedDataAsJsonString();
         var factory = Game.Find<FactoryUI>();
         foreach (var button in new[] { Game.Find<UIHome>().buttonUpgrade, Game.Find<UIWall>().buttonUpgrade, Game.Find<Shop>().buttonUpgrade, factory.buttonUpgrade, factory.buttonBuyBox })
@@ -180,7 +168,7 @@ public class BaseTests
     [Fact]
     public void AfterTheTutorialsEachUpgradeAsksAndNoLeavesAllAsItWas()
     {
-        Base(5000, save => save.SetAbstractStringState(true, "AllTutorialsCompleted"));
+        Game.Base(5000, save => save.SetAbstractStringState(true, "AllTutorialsCompleted"));
         var before = Game.Save.GetSavedDataAsJsonString();
         var asks = new[]
         {

@@ -7,7 +7,7 @@ using Xunit;
 public class BattleEndTests
 {
     [Fact]
-    public void AVictoryWithThreeStarsThenAReplayWithFewerGivesNoExtraCoinsAndKeepsTheStars()
+    public void AVictoryWithThreeStarsThenAReplayWithFewerGivesNoExtraCoinsKeepsTheStarsAndOpensNoFurtherLevel()
     {
         Play(20, save => Melee().GetComponent<DamageReceiver>().maxHp = 10);
         Win();
@@ -26,6 +26,7 @@ public class BattleEndTests
         Assert.Contains("textCountScores: 20" + Environment.NewLine, Host.Show());
         Assert.Equal(1220, Game.Save.Money);
         Assert.Equal(3, Game.Save.GetCountStarsForLevel(0, 0));
+        Assert.False(Game.Save.IsOpened(2, 0));
     }
 
     [Fact]
@@ -52,7 +53,7 @@ public class BattleEndTests
             Melee().speed = 20;
             Melee().damage = 50;
         });
-        Assert.True(Until(() => Game.Find<UIWindowResurrection>() != null, 15));
+        Assert.True(Game.Until(() => Game.Find<UIWindowResurrection>() != null, 15));
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("textCountResurrection: 1", Host.Show());
 
@@ -71,7 +72,7 @@ public class BattleEndTests
             Melee().speed = 20;
             Melee().damage = 50;
         });
-        Assert.True(Until(() => Game.Find<UIWindowResurrection>() != null, 15));
+        Assert.True(Game.Until(() => Game.Find<UIWindowResurrection>() != null, 15));
         Assert.True(Host.Click("buttonResurrection"));
         Assert.NotNull(Game.Find<UIWindowBuyResurrection>());
 
@@ -90,7 +91,7 @@ public class BattleEndTests
     public void PauseStopsTimeAndSoundsAndItsRestartAsksFirst()
     {
         Play(20);
-        Assert.True(Until(() => Game.Find<UIGamePlay>() != null, 10));
+        Assert.True(Game.Until(() => Game.Find<UIGamePlay>() != null, 10));
         Engine.Run(0.5f);
         Assert.True(Host.Click("pauseButton"));
         Assert.Equal(0, Time.timeScale);
@@ -122,7 +123,7 @@ public class BattleEndTests
             Assert.Null(Game.Find<UIWindowRateUs>());
             Assert.True(Host.Click("buttonRestart"));
         }
-        Assert.True(Until(() => Game.Find<UIWindowRateUs>() != null, 20));
+        Assert.True(Game.Until(() => Game.Find<UIWindowRateUs>() != null, 20));
         Assert.Null(Game.Find<UIWindowVictory>());
         Assert.True(Game.Save.GetAbstractStringState("ShowedRateUsWindow"));
         Assert.True(Host.Click("buttonYes"));
@@ -132,18 +133,14 @@ public class BattleEndTests
     // A player past the tutorials, a gun of that range in the first slot, plays level 1 of season 1: one quick wave of two bodybuilders
     static void Play(float gunRange, Action<UserSaves> prepare = null)
     {
-        Game.Start("GamePlay", save =>
+        Game.Play(gunRange, save =>
         {
-            Game.PastTheTutorials(save);
-            save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
-            Resources.Load<ConfigWeaponsList>("Configs/WeaponsList").weapons[0].distanceByGrades = Enumerable.Repeat(gunRange, 6).ToArray();
             var level = Resources.Load<ConfigSpawnProgram>("SpawnPrograms/Season_0/Level_0");
             level.waves = new[] { level.waves[0] };
             level.waves[0].time = 0.2f;
             level.waves[0].deleyToNextWave = 0;
             prepare?.Invoke(save);
         });
-        Assert.True(Host.Click("buttonPlay"));
     }
 
     static Zombie_Melee Melee()
@@ -155,21 +152,12 @@ public class BattleEndTests
     static void Win()
     {
         var old = Game.Find<UIWindowVictory>();
-        Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType<UIWindowVictory>().Any(v => v != old), 20));
+        Assert.True(Game.Until(() => UnityEngine.Object.FindObjectsOfType<UIWindowVictory>().Any(v => v != old), 20));
         Engine.Run(2.5f);
     }
 
     static int StarsShown()
     {
         return Game.Find<UIWindowVictory>().stars.Count(s => s.GetComponent<Animator>().triggers.Contains("Show"));
-    }
-
-    static bool Until(Func<bool> condition, float seconds)
-    {
-        for (float t = 0; t < seconds && !condition(); t += 0.1f)
-        {
-            Engine.Run(0.1f);
-        }
-        return condition();
     }
 }

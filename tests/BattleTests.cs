@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +8,7 @@ public class BattleTests
     public void GunsClearTwoWavesOfTwoKindsAndEachKillGivesItsCoins()
     {
         Play(20);
-        Assert.True(Until(() => Game.Find<UIWindowVictory>() != null, 30));
+        Assert.True(Game.Until(() => Game.Find<UIWindowVictory>() != null, 30));
         Engine.Run(2.5f);
         // 2 + 1 bodybuilders at 10 coins and a scientist at 15, times 10 for the level's first 3 stars
         Assert.Contains("textCountScores: 450", Host.Show());
@@ -27,7 +26,7 @@ public class BattleTests
             melee.speed = 5;
             melee.damage = 30;
         });
-        Assert.True(Until(() => Home.instance.damageReceiver.hp < 100, 20));
+        Assert.True(Game.Until(() => Home.instance.damageReceiver.hp < 100, 20));
         var ui = Game.Find<UIGamePlay>();
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>(), r => r.name == "WallDestroyed_0(Clone)");
         Assert.Equal(0, ui.WallBar_HP.fillAmount);
@@ -47,7 +46,7 @@ public class BattleTests
             Level().waves = new[] { wave };
             Prefab<Zombie_Ranged>("Zombie_Ranged").speed = 5;
         });
-        Assert.True(Until(() => Wall.instance.damageReceiver.hp < 100, 15));
+        Assert.True(Game.Until(() => Wall.instance.damageReceiver.hp < 100, 15));
         Assert.Equal(0.95f, Game.Find<UIGamePlay>().WallBar_HP.fillAmount, 3);
     }
 
@@ -56,7 +55,7 @@ public class BattleTests
     {
         Play(9, save => Prefab<Zombie_Melee>("Zombie_Melee").speed = 0);
         var zombies = SceneObjectsRegistry.instance.zombies;
-        Assert.True(Until(() => zombies.Count > 0, 10));
+        Assert.True(Game.Until(() => zombies.Count > 0, 10));
         var zombie = zombies[0];
         var ui = Game.Find<UIGamePlay>();
         Engine.Run(1);
@@ -73,11 +72,8 @@ public class BattleTests
     // A player past the tutorials, a gun of that range in the first slot, starts level 1 of season 1; its waves come quickly
     static void Play(float gunRange, Action<UserSaves> prepare = null)
     {
-        Game.Start("GamePlay", save =>
+        Game.Play(gunRange, save =>
         {
-            Game.PastTheTutorials(save);
-            save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
-            Resources.Load<ConfigWeaponsList>("Configs/WeaponsList").weapons[0].distanceByGrades = Enumerable.Repeat(gunRange, 6).ToArray();
             foreach (var wave in Level().waves)
             {
                 wave.time = 1;
@@ -85,7 +81,6 @@ public class BattleTests
             }
             prepare?.Invoke(save);
         });
-        Assert.True(Host.Click("buttonPlay"));
     }
 
     static ConfigSpawnProgram Level()
@@ -96,14 +91,5 @@ public class BattleTests
     static T Prefab<T>(string name) where T : Zombie
     {
         return Resources.Load<GameObject>("Zombies/" + name).GetComponent<T>();
-    }
-
-    static bool Until(Func<bool> condition, float seconds)
-    {
-        for (float t = 0; t < seconds && !condition(); t += 0.1f)
-        {
-            Engine.Run(0.1f);
-        }
-        return condition();
     }
 }

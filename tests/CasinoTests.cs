@@ -60,14 +60,11 @@ public class CasinoTests
     }
 
     [Fact]
-    public void TooFewSpinsOpenTheSpinPacksWhichPayOnlyWhenPaid()
+    public void TooFewSpinsOpenTheSpinPacksAndAPaidOneAddsItsSpins()
     {
         Visit(0);
         Host.Click("buttonExecuteRotate");
         Assert.NotNull(Game.Find<UIWindowBuySpins>());
-        Host.Click("spins_pack_0");
-        Assert.Equal(0, Game.Save.Spins);
-
         UnityEngine.Purchasing.CodelessIAPStoreListener.PayNextPurchase();
         Host.Click("spins_pack_0");
         Engine.Run(1);

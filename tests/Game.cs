@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
+using Xunit;
 
 // Plays the game as the host does: a new start on a save of the test's own, in a folder of its own
 static class Game
@@ -53,6 +55,39 @@ static class Game
         {
             save.SetTutorialAsCompleted(step.id);
         }
+    }
+
+    // the base of a player past the tutorials, with these coins
+    public static void Base(int money, Action<UserSaves> more = null)
+    {
+        Start("GamePlay", save =>
+        {
+            save.Money = money;
+            PastTheTutorials(save);
+            more?.Invoke(save);
+        });
+    }
+
+    // from that base with 1000 coins and a gun of that range in the first slot, into the battle of the selected level
+    public static void Play(float gunRange, Action<UserSaves> prepare = null)
+    {
+        Base(1000, save =>
+        {
+            save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
+            Resources.Load<ConfigWeaponsList>("Configs/WeaponsList").weapons[0].distanceByGrades = Enumerable.Repeat(gunRange, 6).ToArray();
+            prepare?.Invoke(save);
+        });
+        Assert.True(Host.Click("buttonPlay"));
+    }
+
+    // runs the game in steps of 0.1 s until CONDITION holds, at most SECONDS; whether it holds
+    public static bool Until(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.1f)
+        {
+            Engine.Run(0.1f);
+        }
+        return condition();
     }
 
     // online: the network check asks SERVER, a server of the test on this machine, which keeps what is posted

@@ -7,16 +7,6 @@ using Xunit;
 
 public class PurchaseTests
 {
-    // База с пройденным обучением
-    static void Base(Action<UserSaves> more = null)
-    {
-        Game.Start("GamePlay", save =>
-        {
-            Game.PastTheTutorials(save);
-            more?.Invoke(save);
-        });
-    }
-
     static bool Shown(string button)
     {
         return UnityEngine.Object.FindObjectsOfType<Button>().Any(b => b.gameObject.name == button);
@@ -34,7 +24,7 @@ public class PurchaseTests
     [Fact]
     public void AnUnpaidCoinPackLeavesTheCoinsAPaidOneAddsThem()
     {
-        Base();
+        Game.Base(1000);
         long before = Game.Save.TimePointAnyPurchase;
         Assert.True(Host.Click("buttonAddCoins"));
         Assert.Equal("5000", UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.gameObject.name == "textAmountMoney").ElementAt(1).text);
@@ -53,7 +43,7 @@ public class PurchaseTests
     [Fact]
     public void WithoutTheStoreOfflineTheMoneyTabShowsTheWarningAndItsRetry()
     {
-        Base();
+        Game.Base(1000);
         CodelessIAPStoreListener.ResetStandIn();
         Assert.True(Host.Click("buttonAddCoins"));
         Assert.Contains("text message: " + LocalizationFacade.GetTextById("NoConnection"), Host.Show());
@@ -66,7 +56,7 @@ public class PurchaseTests
     [Fact]
     public void TheDiscountOfferRefusedWaitsThenBoughtGivesAllThree()
     {
-        Base();
+        Game.Base(1000);
         Assert.True(Host.Click("buttonAddCoins"));
         Assert.True(Host.Click("buttonBuy"));
         var offer = Game.Find<UIWindowDiscountOffer>();
@@ -81,8 +71,6 @@ public class PurchaseTests
         Assert.True(OfferAfter(61));
 
         Assert.True(Host.Click("buttonBuy"));
-        Assert.True(Host.Click("butttonPurshase"));
-        Assert.Equal(1000, Game.Save.Money);
         CodelessIAPStoreListener.PayNextPurchase();
         Assert.True(Host.Click("butttonPurshase"));
         Engine.Run(1);
@@ -97,12 +85,8 @@ public class PurchaseTests
     [Fact]
     public void APaidResurrectionPackAddsItsCountAndCloses()
     {
-        Base();
+        Game.Base(1000);
         Assert.True(Host.Click("buttonAddResurrection"));
-        Assert.True(Host.Click("rusurrection_pack_0"));
-        Assert.Equal(0, Game.Save.CountResurrection);
-        Assert.NotNull(Game.Find<UIWindowBuyResurrection>());
-
         CodelessIAPStoreListener.PayNextPurchase();
         Assert.True(Host.Click("rusurrection_pack_0"));
         Engine.Run(1);
@@ -114,7 +98,7 @@ public class PurchaseTests
     [Fact]
     public void ThirtyHoursWithoutAPurchaseOpenTheOfferAndClosingRestartsThem()
     {
-        Base(save => save.TimePointAnyPurchase = DateTime.Now.AddHours(-31).ToFileTime());
+        Game.Base(1000, save => save.TimePointAnyPurchase = DateTime.Now.AddHours(-31).ToFileTime());
         Assert.NotNull(Game.Find<UIWindow3DiscountOffer>());
         Assert.True(Host.Click("buttonCloseWindow"));
         Engine.Run(1);

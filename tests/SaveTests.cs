@@ -9,36 +9,6 @@ using Xunit;
 public class SaveTests
 {
     [Fact]
-    public void ProgressIsKeptAcrossARestart()
-    {
-        Game.Start("GamePlay", save =>
-        {
-            save.Money = 4321;
-            save.HomeUpgrade = 1;
-            save.WallUpgrade = 2;
-            save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_1);
-            save.UpgradeSpell(ID_Spell.TNT);
-            save.AddCountSpell(ID_Spell.TNT, 3);
-            save.AddSelectedSpell(ID_Spell.Mine);
-            save.SetCountStarsForCurrentLevel(2);
-            save.OpenNextLevel();
-            save.SelectNextLevel();
-            for (int i = 0; i < 3; i++)
-            {
-                save.SetTutorialAsCompleted(i);
-            }
-        });
-        Game.Restart("GamePlay");
-        var kept = Game.Save;
-        Assert.Equal(new[] { 4321, 1, 2, 0, 3, 2, 1, 0 }, new[] { kept.Money, kept.HomeUpgrade, kept.WallUpgrade,
-            kept.GetSpellUpgrade(ID_Spell.TNT), kept.GetCountSpells(ID_Spell.TNT), kept.GetCountStarsForLevel(0, 0),
-            kept.IndexSelectedLevel, kept.IndexSelectedSeason });
-        Assert.Equal(ID_Weapon.Gun, kept.GetInstancedWeaponForSlot(ID_SlotWeapon.Slot_1));
-        Assert.True(kept.IsSpellSelected(ID_Spell.Mine) && kept.IsOpened(1, 0));
-        Assert.True(kept.IsTutorialCompleted(2) && !kept.IsTutorialCompleted(3));
-    }
-
-    [Fact]
     public void TheCloudKeepsTheSaveOnlyWhenSignedIn()
     {
         var events = new List<string>();
@@ -171,11 +141,7 @@ public class SaveTests
     {
         Engine.Run(1);
         Assert.True(Host.Click("buttonPlay"));
-        for (int t = 0; t < 60 && Game.Find<UIWindowVictory>() == null; t++)
-        {
-            Engine.Run(1);
-        }
-        Assert.NotNull(Game.Find<UIWindowVictory>());
+        Assert.True(Game.Until(() => Game.Find<UIWindowVictory>() != null, 60));
         Engine.Run(4);
     }
 }

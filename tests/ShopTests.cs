@@ -9,12 +9,7 @@ public class ShopTests
     // База с пройденным обучением и монетами, затем магазин на нужной вкладке
     static UIWindowShop Shop(int money, string tab, Action<UserSaves> more = null)
     {
-        Game.Start("GamePlay", save =>
-        {
-            save.Money = money;
-            Game.PastTheTutorials(save);
-            more?.Invoke(save);
-        });
+        Game.Base(money, more);
         Assert.True(Host.Click("buttonShop"));
         if (tab != null)
         {

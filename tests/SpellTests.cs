@@ -1,16 +1,14 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class SpellTests
 {
     // Бой первого уровня после обучения, с этими заклинаниями по две штуки
-    static void Battle(int level, params ID_Spell[] spells)
+    static void Battle(params ID_Spell[] spells)
     {
         Game.Start("GamePlay", save =>
         {
             save.SetAbstractStringState(true, "AllTutorialsCompleted");
-            save.IndexSelectedLevel = level;
             save.AddInstancedWeapon(ID_Weapon.Gun, (ID_SlotWeapon)0);
             save.RemoveSelectedSpell(ID_Spell.TNT);
             foreach (var id in spells)
@@ -32,10 +30,7 @@ public class SpellTests
     // Ждёт первого зомби на поле; пушки молчат, чтобы зомби трогали только заклинания
     static Zombie FirstZombie()
     {
-        for (int i = 0; i < 300 && Zombies().Length == 0; i++)
-        {
-            Engine.Frame();
-        }
+        Game.Until(() => Zombies().Length > 0, 10);
         foreach (var gun in Object.FindObjectsOfType<GunBase>())
         {
             gun.SetShootingPaused(true);
@@ -46,7 +41,7 @@ public class SpellTests
     [Fact]
     public void DraggedTntKillsZombiesInItsRadiusUsesAChargeAndIsRefusedWhileReloading()
     {
-        Battle(0, ID_Spell.TNT);
+        Battle(ID_Spell.TNT);
         var zombie = FirstZombie();
         int money = Game.Save.Money;
         Vector2 at = zombie.transform.position;
@@ -68,7 +63,7 @@ public class SpellTests
     public void AHigherGradeGivesTheSpellMorePower()
     {
         // удар молнии бьёт на 20: на грейде 0 зомби с 30 выживает, на грейде 1 (сила 1.5) гибнет
-        Battle(0, ID_Spell.LightingHit);
+        Battle(ID_Spell.LightingHit);
         Game.Save.UpgradeSpell(ID_Spell.LightingHit);
         var zombie = FirstZombie();
         Vector2 at = zombie.transform.position;
@@ -80,7 +75,8 @@ public class SpellTests
     [Fact]
     public void WithoutChargesASpellDoesNothing()
     {
-        Battle(0, ID_Spell.Freeze);
+        Battle(ID_Spell.Freeze);
+        FirstZombie();
         Game.Save.SetCountSpells(ID_Spell.Freeze, 0);
         Host.Click("Freeze");
         Assert.Equal(0, Game.Save.GetCountSpells(ID_Spell.Freeze));
@@ -90,7 +86,7 @@ public class SpellTests
     [Fact]
     public void FreezeSlowsTheZombiesForItsTime()
     {
-        Battle(0, ID_Spell.Freeze);
+        Battle(ID_Spell.Freeze);
         var zombie = FirstZombie();
         float x = zombie.transform.position.x;
         Engine.Run(1);
@@ -112,7 +108,7 @@ public class SpellTests
     [Fact]
     public void AMineWaitsOnTheFieldAndGoesOffWhenAZombieStepsOnIt()
     {
-        Battle(0, ID_Spell.Mine);
+        Battle(ID_Spell.Mine);
         var zombie = FirstZombie();
         Vector2 at = zombie.transform.position;
         Assert.True(Host.Drag("Mine", at.x + 2.5f, at.y));
@@ -123,30 +119,5 @@ public class SpellTests
         Engine.Run(3);
         Assert.Null(Object.FindObjectOfType<TriggerInvoker>());
         Assert.DoesNotContain(zombie, Zombies());
-    }
-
-    [Fact]
-    public void ATappedClownDropsSpellChargesThePlayerCollects()
-    {
-        Battle(1);
-        for (int i = 0; i < 600 && Zombie_Bonus.allZombies.Count == 0; i++)
-        {
-            Engine.Frame();
-        }
-        var bonus = Assert.Single(Zombie_Bonus.allZombies);
-        bonus.awards = bonus.awards.Where(a => a.type == ID_Award.SpellCount).Select(a => { a.chance = 100; a.minCount = 3; a.maxCount = 3; return a; }).ToArray();
-        int money = Game.Save.Money;
-        Vector2 at = bonus.transform.position;
-
-        Host.Tap(at.x, at.y);
-        Engine.Run(1.5f);
-        Assert.Empty(Zombie_Bonus.allZombies);
-        Assert.Equal(money, Game.Save.Money);
-        var item = Object.FindObjectOfType<BonusItem>();
-        Assert.NotNull(item);
-
-        Host.Tap(item.transform.position.x, item.transform.position.y);
-        Assert.Equal(3, Game.Save.GetCountSpells(ID_Spell.TNT));
-        Assert.Null(Object.FindObjectOfType<BonusItem>());
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -9,11 +8,9 @@ public class WeaponSlotTests
     // tutorial steps done, coins, Gun2 unlocked, weapons in slots 0, 1...
     static void Base(int money, params ID_Weapon[] inSlots)
     {
-        Game.Start("GamePlay", save =>
+        Game.Base(money, save =>
         {
-            save.Money = money;
             save.SetWeaponUpgrade(ID_Weapon.Gun2, 0);
-            Game.PastTheTutorials(save);
             for (int i = 0; i < inSlots.Length; i++)
             {
                 save.AddInstancedWeapon(inSlots[i], (ID_SlotWeapon)i);
