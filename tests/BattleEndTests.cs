@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -65,6 +64,25 @@ public class BattleEndTests
     }
 
     [Fact]
+    public void ASpellThrownBeforeTheVictoryIsReadyAgainWhenTheLevelIsReplayed()
+    {
+        Play(20, save =>
+        {
+            save.UpgradeSpell(ID_Spell.TNT);
+            save.AddCountSpell(ID_Spell.TNT, 2);
+        });
+        Assert.True(Game.Until(() => Game.Find<UIGamePlay>() != null, 10));
+        Assert.True(Host.Drag("TNT", 0, -2));
+        // the battle ends while the spell reloads (3 s)
+        Assert.True(Game.Until(() => Game.Find<UIWindowVictory>() != null, 2.5f));
+        Engine.Run(2.5f);
+        Assert.True(Host.Click("buttonRestart"));
+        Engine.Run(1);
+        Assert.True(Host.Drag("TNT", 0, -2));
+        Assert.Equal(0, Game.Save.GetCountSpells(ID_Spell.TNT));
+    }
+
+    [Fact]
     public void ADefeatWithoutResurrectionsOffersToBuyThemThenEndsInTheDefeatWindow()
     {
         Play(0, save =>
@@ -114,8 +132,6 @@ public class BattleEndTests
     [Fact]
     public void TheFifthVictoryInARowAsksToRateTheGameOnce()
     {
-        // the win streak is a static of the game's session: earlier tests' wins would count
-        typeof(GamePlayManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Single(f => f.FieldType == typeof(int)).SetValue(null, 0);
         Play(20, save => Melee().GetComponent<DamageReceiver>().maxHp = 10);
         for (int i = 1; i < 5; i++)
         {

@@ -69,6 +69,23 @@ public class BattleTests
         Assert.Equal(20, zombie.damageReceiver.hp);
     }
 
+    [Fact]
+    public void TheFlameTowerShowsItsFlameOnlyWhileItShoots()
+    {
+        Play(0, save =>
+        {
+            save.HomeUpgrade = 1;
+            save.SetWeaponUpgrade(ID_Weapon.FlameTower, 0);
+            save.AddInstancedWeapon(ID_Weapon.FlameTower, ID_SlotWeapon.Slot_2);
+        });
+        var flame = Game.Find<FlameTower>();
+        Assert.True(Game.Until(() => Game.Find<UIGamePlay>() != null, 10));
+        Assert.False(flame.IsShooting);
+        Assert.False(flame.flameLine.m_Particles.isEmitting);
+        Assert.True(Game.Until(() => flame.IsShooting, 20));
+        Assert.True(flame.flameLine.m_Particles.isEmitting);
+    }
+
     // A player past the tutorials, a gun of that range in the first slot, starts level 1 of season 1; its waves come quickly
     static void Play(float gunRange, Action<UserSaves> prepare = null)
     {

@@ -50,6 +50,7 @@ public class TutorialTests
         Game.Start("GamePlay", save =>
         {
             save.AddInstancedWeapon(ID_Weapon.Gun, (ID_SlotWeapon)0);
+            save.AddCountSpell(ID_Spell.TNT, 1);
             for (int i = 0; i < 3; i++)
             {
                 save.SetTutorialAsCompleted(i);
@@ -61,6 +62,10 @@ public class TutorialTests
         var clown = Assert.Single(Zombie_Bonus.allZombies);
         Assert.Equal(0, clown.speed);
         Vector2 at = clown.transform.position;
+        // a spell thrown while the clown waits does not end the step
+        Assert.True(Host.Drag("TNT", 2, 2));
+        Engine.Run(3);
+        Assert.False(Game.Save.IsTutorialCompleted(3));
 
         Host.Tap(at.x, at.y);
         Engine.Run(1.5f);

@@ -243,7 +243,7 @@ public class FactoryUI : MonoBehaviour
         UpdateBottelsInBoxes();
 
         
-        yield return new WaitForSeconds(deleyCarIn);
+        yield return new WaitForSeconds(deleyCarPot);
         isWaitingSell = false;
     }
 }

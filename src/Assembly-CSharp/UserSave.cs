@@ -126,6 +126,7 @@ public class UserSave
 
         ResurrectionCount = other.ResurrectionCount;
         MoneyCount = other.MoneyCount;
+        moneyEarnedByFactory = other.moneyEarnedByFactory;
 
         Spins = other.Spins;
 
@@ -161,6 +162,11 @@ public class UserSave
 
         completedTutorial = new int[other.completedTutorial.Length];
         Array.Copy(other.completedTutorial, completedTutorial, other.completedTutorial.Length);
+
+        instancedWeapons = other.instancedWeapons.Select(a => new InstaceWeapon(a.weapon, a.slot)).ToArray();
+
+        abstractKeys = new string[other.abstractKeys.Length];
+        Array.Copy(other.abstractKeys, abstractKeys, other.abstractKeys.Length);
     }
 
     public UserSave CloneMe()

@@ -58,12 +58,16 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
 
+        public bool isEmitting { get; private set; }
+
         public void Play(bool withChildren = true)
         {
+            isEmitting = true;
         }
 
         public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
         {
+            isEmitting = false;
         }
     }
 }

@@ -21,7 +21,7 @@ public class Zombie_Bonus : MonoBehaviour {
 
         public bool TryGiveAward (Vector2 pos) {
             if (TryChance () && IsImpossible ()) {
-                var count = UnityEngine.Random.Range (minCount, maxCount);
+                var count = UnityEngine.Random.Range (minCount, maxCount + 1);
                 GiveAward (count, pos);
                 return true;
             } else {
@@ -54,7 +54,7 @@ public class Zombie_Bonus : MonoBehaviour {
         }
 
         private bool TryChance () {
-            float tryChance = UnityEngine.Random.Range (0f, 101f);
+            float tryChance = UnityEngine.Random.Range (0f, 100f);
             return tryChance <= chance;
         }
 

@@ -100,7 +100,7 @@ public class RotateGunSprite : MonoBehaviour
         [ContextMenu("FXShootToStandartState")]
         private void FXShootToStandartState()
         {
-                RotateTo(transform.position + Vector3.left);
+                RotateToPoint(transform.position + Vector3.left);
         }
    
 }

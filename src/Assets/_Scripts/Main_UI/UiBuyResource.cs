@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class UIWindowBuyRes : UIWindow
+public class UiBuyResource : UIWindow
 {
 
     public Button buttonClose;

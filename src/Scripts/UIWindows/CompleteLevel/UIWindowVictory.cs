@@ -87,6 +87,10 @@ public class UIWindowVictory : UIWindowCompleteLevel
                 GPS_LeaderBoard.ReportValueToLeaderBoard(scores);
                 ShowDoubleCoinsPanel();
             }
+            else
+            {
+                TryShowRouletePanel();
+            }
 
             countVictoryInRow++;
 
@@ -117,6 +121,7 @@ public class UIWindowVictory : UIWindowCompleteLevel
         if (UserSaves.instance.IndexSelectedLevel <= 3
             && UserSaves.instance.IndexSelectedSeason == 0)
         {
+            rootAdditionalFunc.SetActive(false);
             return;
         }
 

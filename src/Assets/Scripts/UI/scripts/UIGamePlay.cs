@@ -43,7 +43,7 @@ public class UIGamePlay : UIWindow
         get => isManualShooting;
         set
         {
-            if (isManualShooting != value && value)
+            if (isManualShooting != value)
             {
                 isManualShooting = value;
             }

@@ -18,7 +18,7 @@ public class FlameTower : GunBase
         set
         {
             base.IsShooting = value;
-            flameLine.IsEmiting = !value;
+            flameLine.IsEmiting = value;
         }
     }
 

@@ -399,8 +399,8 @@ public abstract class GunBase : MonoBehaviour
     {
         if (ExistTargetAroundTargetPos(1.2f))
         {
-            nearestZombie = GetNearestZombie(zombiesList, targetPos);
             TryClearPreviousListeners();
+            nearestZombie = GetNearestZombie(zombiesList, targetPos);
             nearestZombie.damageReceiver.OnDeath += OnDeathNearestZombie;
         }
         else

@@ -90,6 +90,8 @@ public class UISpellBase : MonoBehaviour
         if (isReloaded && timeReload > 0)
         {
             reloadIndicator.fillAmount = 1 - progressReload;
+            // корутина перезарядки останавливается, если объект выключали
+            isReloaded = progressReload < 1;
         }
     }
 

@@ -71,9 +71,9 @@ public class Task_Kill_Clown : TutorialTaskBase {
 
     private void OnChangeCountSpells(ID_Spell id,int count)
     {
-        UserSaves.instance.OnChangeCountSpells -= OnChangeCountSpells;
         if (id == ID_Spell.TNT && count > 4)
         {
+            UserSaves.instance.OnChangeCountSpells -= OnChangeCountSpells;
             UIGamePlay.instance.pauseButton.interactable = true;
             Spawner.instance.StartProgrammSpawn();
             StopAllCoroutines();

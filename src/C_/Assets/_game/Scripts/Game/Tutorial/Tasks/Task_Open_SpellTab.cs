@@ -35,6 +35,7 @@ public class Task_Open_SpellTab : TutorialTaskBase {
     {
         if(state)
         {
+            UIWindowShop.instance.spellsTap.toggleTap.onValueChanged.RemoveListener(OnChangeSpellTabState);
             CallBackAndDestroy();
         }
     }

@@ -24,6 +24,12 @@ public class Task_Select_Spell : TutorialTaskBase {
         }
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        UserSaves.instance.OnChangeSelectedSpells -= OnChangeSelectedSpells;
+    }
+
     private void SetInteractibleAllControlls(bool active)
     {
         shop.weaponTap.toggleTap.interactable = active;
