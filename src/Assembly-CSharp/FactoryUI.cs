@@ -124,7 +124,7 @@ public class FactoryUI : MonoBehaviour
                 OnConfirmUpgrade();
             });
             UIWindowConfirm confirmWindow = windowObj.GetComponent<UIWindowConfirm>();
-            confirmWindow.textMessage.text = $"{LocalizationFacade.GetTextById("Speed up")} {LocalizationFacade.GetTextById(idTextTitle)}{"?"}";
+            confirmWindow.textMessage.text = $"{LocalizationFacade.GetTextById("Speed up")} {LocalizationFacade.GetTextById(idTextTitle)}?";
 
         }
         else
@@ -176,17 +176,17 @@ public class FactoryUI : MonoBehaviour
         for (int j = 0; j < boxes.Length; j++)
         {
             boxes[j].gameObject.SetActive(j <= UserSaves.instance.CountBoxes);
-            int countForUI = Mathf.Clamp(remainingBottels, 0, 14);
+            int countForUI = Mathf.Clamp(remainingBottels, 0, GameConfig.AmountOfBox);
             boxes[j].SetCountBottels(countForUI);
             remainingBottels -= countForUI;
         }
-        priceSell.text = (UserSaves.instance.CountBottels * 400).ToString();
+        priceSell.text = (UserSaves.instance.CountBottels * GameConfig.priceOneBottel).ToString();
     }
 
     void UpdateUI()
     {
         int i = UserSaves.instance.FactoryUpgrade;
-        if(i == 5)
+        if(i == UserSave.maxIndexFactoryUpgrade)
         {
             buttonUpgrade.interactable = false;
             textButtonTitle.text = LocalizationFacade.GetTextById("Max");
@@ -196,7 +196,7 @@ public class FactoryUI : MonoBehaviour
         }
         else
         {
-            textUpgrade.text = $"{i + 1}/{6}";
+            textUpgrade.text = $"{i + 1}/{GameConfig.countFactoryGrades}";
             textPrice.text = currentGrade.price.price.ToString();
         }       
     }
@@ -234,7 +234,7 @@ public class FactoryUI : MonoBehaviour
         isWaitingSell = true;
         CarAnim.SetTrigger("GO");
         yield return new WaitForSeconds(deleyCarIn);
-        int earnedMoney = UserSaves.instance.CountBottels * 400;
+        int earnedMoney = UserSaves.instance.CountBottels * GameConfig.priceOneBottel;
         UserSaves.instance.Money += earnedMoney;
 
         UserSaves.instance.MoneyEarnedByFactory += earnedMoney;

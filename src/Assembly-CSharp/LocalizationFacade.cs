@@ -24,7 +24,7 @@ public static class LocalizationFacade
         {
             if (s_FileLocalization == null)
             {
-                s_FileLocalization = Resources.Load<LocalizationDataBase>("LocalizationData");
+                s_FileLocalization = Resources.Load<LocalizationDataBase>(pathToPrefab);
             }
             if (s_FileLocalization == null)
             {

@@ -206,7 +206,7 @@ public class UserSave
 
     public void SetWeaponUpgrade(ID_Weapon id,int upgrade)
     {
-        weaponsUpgrade[(int)id] = Mathf.Clamp(upgrade, -1, maxIndexWeaponUpgrade);
+        weaponsUpgrade[(int)id] = Mathf.Clamp(upgrade, minIndexWeaponUpgrade, maxIndexWeaponUpgrade);
     }
 
     public void AddInstancedWeapon(ID_Weapon weapon, ID_SlotWeapon slot)
@@ -264,7 +264,7 @@ public class UserSave
 
     public void SetSpellUpgrade(ID_Spell type, int upgrade)
     {
-        spellsUpgrade[(int)type] = Mathf.Clamp(upgrade, -1,maxIndexSpellUpgrade);
+        spellsUpgrade[(int)type] = Mathf.Clamp(upgrade, minIndexSpellUpgrade,maxIndexSpellUpgrade);
     }
 
     public void SetCountSpells(ID_Spell type, int count)

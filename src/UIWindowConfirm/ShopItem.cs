@@ -303,7 +303,7 @@ public class WeaponUpgrades : ShopItemUpgrades
     {
         get
         {
-            return -1;
+            return UserSave.minIndexWeaponUpgrade;
         }
     }
 

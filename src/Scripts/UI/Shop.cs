@@ -20,7 +20,7 @@ public class Shop : MonoBehaviour {
     public Text textButtonTitle;
     public Image imageCoin;
     const string idTextTitle = "WorkShop";
-    const int maxUpgradeIndex = 18;
+    const int maxUpgradeIndex = UserSave.maxIndexShopUpgrade;
 
     public bool isOpenShopIfNotMoney = true;
 

@@ -43,7 +43,7 @@ public class UIWall : MonoBehaviour {
         if (indexCurrentUpgrade == -1) {
 			textButtonTitle.text = LocalizationFacade.GetTextById("Open");
 			textPrice.text = priceOpen.price.ToString();
-		} else if (indexCurrentUpgrade == 7) {
+		} else if (indexCurrentUpgrade == UserSave.maxIndexWallUpgrade) {
 			buttonUpgrade.interactable = false;
 			textButtonTitle.text = LocalizationFacade.GetTextById("Max");
             textPrice.enabled = false;
@@ -51,7 +51,7 @@ public class UIWall : MonoBehaviour {
             imageCoin.enabled = false;
         } else {
 			textButtonTitle.text = LocalizationFacade.GetTextById("Upgrade");
-			textUpgrade.text = string.Format("{0}/{1}", indexCurrentUpgrade + 1, 8);
+			textUpgrade.text = string.Format("{0}/{1}", indexCurrentUpgrade + 1, GameConfig.countWallGrades);
 			textPrice.text = currentGrade.price.price.ToString ();
 		}
 	}

@@ -17,13 +17,13 @@ public class SpellUpgrades : ShopItemUpgrades {
 
 	public override int indexMinUpgrade {
 		get {
-			return -1;
+			return UserSave.minIndexSpellUpgrade;
 		}
 	}
 
 	public override int indexMaxUpgrade {
 		get {
-			return 5;
+			return UserSave.maxIndexSpellUpgrade;
 		}
 	}
 

@@ -37,7 +37,7 @@ public class UIHome : MonoBehaviour
 	private void UpdateUI()
 	{
 		int level = UserSaves.instance.HomeUpgrade;
-		if (level == 18)
+		if (level == UserSave.maxIndexHomeUpgrade)
 		{
 			buttonUpgrade.interactable = false;
 			textButtonTitle.text = LocalizationFacade.GetTextById("Max");
@@ -47,7 +47,7 @@ public class UIHome : MonoBehaviour
 		}
 		else
 		{
-			textUpgrade.text = string.Format("{0}/{1}", level + 1, 19);
+			textUpgrade.text = string.Format("{0}/{1}", level + 1, GameConfig.countHomeGrades);
 			textPrice.text = Home.instance.currentGrade.price.price.ToString();
 		}
 		imageBarDamage.enabled = Home.instance.currentGrade.damage > 0;

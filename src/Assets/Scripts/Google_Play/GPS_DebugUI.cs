@@ -30,7 +30,7 @@ public class GPS_DebugUI : MonoBehaviour
 
     public void ReportValueToLeaderBoard()
     {
-        string keyTable = "LEADERBOARD_ID_PLACEHOLDER"; //всего собранно звёзд
+        string keyTable = GPGSIds.leaderboard_stars_lvl; //всего собранно звёзд
         int randVal = UnityEngine.Random.Range(0, 100);
 
         Debug.Log("test random score = " + randVal);

@@ -17,7 +17,7 @@ public static class GPS_LeaderBoard
     {
         get
         {           
-            return "LEADERBOARD_ID_PLACEHOLDER";
+            return GPGSIds.leaderboard_stars_lvl;
         }
     }
 

@@ -65,7 +65,7 @@ public class Gun : GunBase
 			ammoRain[i].distance = distanceToLastHit;
 
 			float angle = ammoRain[i].transform.eulerAngles.z * -1;
-			float rad = 0.0174532924f * angle; 
+			float rad = Mathf.Deg2Rad * angle; 
 		
 			ammoRain[i].ParticleRotationRadian = rad;
 		

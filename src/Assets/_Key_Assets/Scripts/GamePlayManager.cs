@@ -406,8 +406,8 @@ public class GamePlayManager : MonoBehaviour
         if (UserSaves.instance.IndexSelectedLevel == 1 && UserSaves.instance.GetAbstractStringState("RecervedFirstMoney") == false)
         {
             UserSaves.instance.SetAbstractStringState(true, "RecervedFirstMoney");
-            UserSaves.instance.Money += 2000;
-            Debug.Log("Выданы дополнительные деньги в размере = " + 2000);
+            UserSaves.instance.Money += GameConfig.aditionalMoneyForFirstLevel;
+            Debug.Log("Выданы дополнительные деньги в размере = " + GameConfig.aditionalMoneyForFirstLevel);
         }
     }
     public static float Get_X_Pos_on_Line_OF_Home(float Y)

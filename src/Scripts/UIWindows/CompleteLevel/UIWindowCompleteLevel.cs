@@ -106,13 +106,13 @@ public abstract class UIWindowCompleteLevel : UIWindow
 
         float healthModificated = factory.progress;
 
-        if (healthModificated >= 90f / 100) //90
+        if (healthModificated >= GameConfig.min_hp_home_for_3_star)
             return 3;
-        else if (healthModificated >= 70f / 100 //70
-            && healthModificated < 90f / 100)
+        else if (healthModificated >= GameConfig.min_hp_home_for_2_star
+            && healthModificated < GameConfig.min_hp_home_for_3_star)
             return 2;
-        else if (healthModificated >= 50f / 100 //50
-            && healthModificated < 70f / 100)
+        else if (healthModificated >= GameConfig.min_hp_home_for_1_star
+            && healthModificated < GameConfig.min_hp_home_for_2_star)
             return 1;
 
         return 0;
@@ -127,7 +127,7 @@ public abstract class UIWindowCompleteLevel : UIWindow
     {
         if (!isVictory)
         {
-            return 2f;
+            return GameConfig.money_mod_for_defeat;
         }
 
         if (starsCount == -1)
@@ -136,19 +136,19 @@ public abstract class UIWindowCompleteLevel : UIWindow
         }
         if (starsCount == 0)
         {
-            return 7f;
+            return GameConfig.money_mod_for_victory_with_0_stars;
         }
         if (starsCount == 1)
         {
-            return 8f;
+            return GameConfig.money_mod_for_victory_with_1_stars;
         }
         if (starsCount == 2)
         {
-            return 9f;
+            return GameConfig.money_mod_for_victory_with_2_stars;
         }
         if (starsCount == 3)
         {
-            return 10f;
+            return GameConfig.money_mod_for_victory_with_3_stars;
         }
 
         return 1f;

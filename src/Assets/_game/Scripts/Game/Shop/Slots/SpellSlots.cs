@@ -26,7 +26,7 @@ public class SpellSlots : MonoBehaviour
             {
                 slots[i].State = SpellSlot.SpellSlotState.Empty;
             }
-            else if(i == UserSaves.instance.CountSpellsSlots && UserSaves.instance.CountSpellsSlots < 6)
+            else if(i == UserSaves.instance.CountSpellsSlots && UserSaves.instance.CountSpellsSlots < UserSave.maxCountSpellSlots)
             {
                 slots[i].State = SpellSlot.SpellSlotState.Locked;
             }
@@ -47,7 +47,7 @@ public class SpellSlots : MonoBehaviour
     {
         UserSaves.instance.CountSpellsSlots++;
         slots[UserSaves.instance.CountSpellsSlots-1].State = SpellSlot.SpellSlotState.Empty;
-        if(UserSaves.instance.CountSpellsSlots < 6)
+        if(UserSaves.instance.CountSpellsSlots < UserSave.maxCountSpellSlots)
         {
             slots[UserSaves.instance.CountSpellsSlots].State = SpellSlot.SpellSlotState.Locked;
         }
