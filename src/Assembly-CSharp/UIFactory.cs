@@ -19,8 +19,7 @@ public static class UIFactory
 	public static GameObject MakeWindow(ID_Window windowType)
 	{
 		GameObject uiPrefabByType = ResourcesLoader.instance.LoadUIPrefabByType(windowType);
-		GameObject result = UnityEngine.Object.Instantiate(uiPrefabByType);
-		return result;
+		return UnityEngine.Object.Instantiate(uiPrefabByType);
 	}
 
 	public static GameObject MakeWindow(ID_Window windowType, Action callBack)

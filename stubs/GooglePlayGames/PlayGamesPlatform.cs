@@ -5,7 +5,6 @@ using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GooglePlay;
 
 namespace GooglePlayGames
 {
@@ -75,7 +74,7 @@ namespace GooglePlayGames
     }
 }
 
-namespace UnityEngine.SocialPlatforms.GooglePlay
+namespace GooglePlayGames
 {
     public class PlayGamesLocalUser : ILocalUser
     {
@@ -83,7 +82,7 @@ namespace UnityEngine.SocialPlatforms.GooglePlay
 
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = GooglePlayGames.PlayGamesPlatform.TrySignIn();
+            authenticated = PlayGamesPlatform.TrySignIn();
             callback(authenticated);
         }
     }

@@ -25,9 +25,7 @@ public class tester : MonoBehaviour
             {
                 form.AddField(fields[i].name, fields[i].value);
             }
-            UnityWebRequest www = UnityWebRequest.Post(url, form);
- 
-            return www;
+            return UnityWebRequest.Post(url, form);
         }
 
     }

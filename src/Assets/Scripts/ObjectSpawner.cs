@@ -23,7 +23,7 @@ public class ObjectSpawner : MonoBehaviour {
         float timeStep = time / count;
         for (int i = 0; i < count; i++) {
             Vector2 randomPos = new Vector2 (Random.Range (area.min.x, area.max.x), Random.Range (area.min.y, area.max.y));
-            GameObject go = (GameObject) Instantiate (prefab, randomPos, Quaternion.identity);
+            GameObject go = Instantiate (prefab, randomPos, Quaternion.identity);
             ImpactBase[] impacts = go.GetComponentsInChildren<ImpactBase> ();
 
             for (int j = 0; j < impacts.Length; j++) {

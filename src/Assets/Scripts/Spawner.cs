@@ -104,7 +104,7 @@ public class Spawner : MonoBehaviour {
         Vector3 spawnPosition = point.point.position;
         spawnPosition.x += UnityEngine.Random.Range (-1f, 0f);
         GameObject prefab = ResourcesLoader.instance.LoadZombiePrefabByType (type);
-        GameObject mobObj = (GameObject) Instantiate (prefab, spawnPosition, point.point.transform.rotation);
+        GameObject mobObj = Instantiate (prefab, spawnPosition, point.point.transform.rotation);
 
         // setup BaseZombie
         Zombie mob = mobObj.GetComponent<Zombie> ();
@@ -195,7 +195,7 @@ public class Wave {
         ID_Zombie type = GetRandomZombie ();
         PointSpawnConfig point = GetRandomPoint ();
         GameObject prefab = ResourcesLoader.instance.LoadZombiePrefabByType (type);
-        GameObject mobObj = (GameObject) UnityEngine.Object.Instantiate (prefab, point.point.position, point.point.rotation);
+        GameObject mobObj = UnityEngine.Object.Instantiate (prefab, point.point.position, point.point.rotation);
 
         var armature = mobObj.GetComponentInChildren<UnityArmatureComponent>();
         armature.sortingOrder = point.orderInLayer;

@@ -41,12 +41,10 @@ public class ConfigWeaponsList : ScriptableObject
     {
         if (dictWeapons == null)
         {
-            dictWeapons = new Dictionary<ID_Weapon, WeaponConfig>();
             dictWeapons = weapons.ToDictionary(a => a.id);
         }
         if (dictSpells == null)
         {
-            dictSpells = new Dictionary<ID_Spell, SpellConfig>();
             dictSpells = spells.ToDictionary(a => a.id);
         }
     }

@@ -17,7 +17,6 @@ public static class GameCMD
 
     static GameCMD ()
     {
-        dictWeapons = new Dictionary<string, ID_Weapon>();
         var arrWeapons = Enum.GetValues(typeof(ID_Weapon)).Cast<ID_Weapon>().ToArray();
         dictWeapons = arrWeapons.ToDictionary(a=>a.ToString());
 

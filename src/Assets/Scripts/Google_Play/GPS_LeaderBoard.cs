@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityEngine.SocialPlatforms.GooglePlay;
 
 public static class GPS_LeaderBoard
 {

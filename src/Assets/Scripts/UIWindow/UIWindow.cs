@@ -13,7 +13,7 @@ public class UIWindow : MonoBehaviour
 
     protected virtual void OnEnable()
     {
-        if (freezCamMove && (bool)cameraController)
+        if (freezCamMove && cameraController)
             cameraController.SetPaused(true);
 
         if(alternativeButtonClose!=null)
@@ -22,7 +22,7 @@ public class UIWindow : MonoBehaviour
 
     protected virtual void OnDisable()
     {
-        if (freezCamMove && (bool)cameraController)
+        if (freezCamMove && cameraController)
             cameraController.SetPaused(false);
 
         if (alternativeButtonClose != null)
@@ -38,7 +38,7 @@ public class UIWindow : MonoBehaviour
 
     protected virtual void LateUpdate()
 	{
-        if (freezCamMove && (bool)cameraController)
+        if (freezCamMove && cameraController)
             cameraController.SetPaused(true);
 	}
 

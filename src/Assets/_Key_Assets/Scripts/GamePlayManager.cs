@@ -9,8 +9,8 @@ public class GamePlayManager : MonoBehaviour
 {
 
     const string idQuitQuestion = "QuitQuestion";
-    readonly static UnityEngine.Vector2 upEdgePoint = new UnityEngine.Vector2(2.91f, 1.1f);
-    readonly static UnityEngine.Vector2 bottomEdgePoint = new UnityEngine.Vector2(9.49f, -4.56f);
+    readonly static Vector2 upEdgePoint = new Vector2(2.91f, 1.1f);
+    readonly static Vector2 bottomEdgePoint = new Vector2(9.49f, -4.56f);
 
     public UIGamePlay prefabUIGamePlay;
     public UIMetaGame prefabUIMetaGame;
@@ -420,12 +420,12 @@ public class GamePlayManager : MonoBehaviour
 
     public static void DrawGamePlayAreaGizmos(float attackDistance)
     {
-        var upAttackPoint = upEdgePoint + (UnityEngine.Vector2.left * attackDistance);
-        var bottomAttackPoint = bottomEdgePoint + UnityEngine.Vector2.left * attackDistance;
-        UnityEngine.Gizmos.DrawLine(upEdgePoint, bottomEdgePoint);
-        UnityEngine.Gizmos.DrawLine(upEdgePoint, upAttackPoint);
-        UnityEngine.Gizmos.DrawLine(bottomEdgePoint, bottomAttackPoint);
-        UnityEngine.Gizmos.DrawLine(upAttackPoint, bottomAttackPoint);
+        var upAttackPoint = upEdgePoint + (Vector2.left * attackDistance);
+        var bottomAttackPoint = bottomEdgePoint + Vector2.left * attackDistance;
+        Gizmos.DrawLine(upEdgePoint, bottomEdgePoint);
+        Gizmos.DrawLine(upEdgePoint, upAttackPoint);
+        Gizmos.DrawLine(bottomEdgePoint, bottomAttackPoint);
+        Gizmos.DrawLine(upAttackPoint, bottomAttackPoint);
     }
     #endregion
 

@@ -77,8 +77,7 @@ public class FileTool<T1>
 
     string BuildPath(string directory, string name)
     {
-        var format = directory == string.Empty ? 
+        return directory == string.Empty ? 
             name + fileFormat : directory + "/" + name + fileFormat;
-        return format;
     }
 }

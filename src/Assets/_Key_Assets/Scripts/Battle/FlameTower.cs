@@ -35,8 +35,7 @@ public class FlameTower : GunBase
         flameLine.transform.rotation = Quaternion.Euler(0, 0, Vector2.SignedAngle(GetDirectionToTargetPos(), Vector2.up) * -1);
 
         float reversAngle = flameLine.transform.eulerAngles.z * -1;
-        float deg = Mathf.Deg2Rad * reversAngle;
-        flameLine.ParticleRotationRadian = deg;
+        flameLine.ParticleRotationRadian = Mathf.Deg2Rad * reversAngle;
 
         impact.transform.position = targetPos;
         impact.ApplyImpact();

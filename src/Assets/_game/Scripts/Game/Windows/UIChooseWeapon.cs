@@ -25,7 +25,6 @@ public class UIChooseWeapon : UIWindow
 
     public void Init(params ID_Weapon[] availableWeaponsForChoose)
     {
-        int money = UserSaves.instance.Money;
         uiGrid = GetComponentInChildren<GridLayoutGroup>();
         uiGrid.constraintCount = Mathf.Min(availableWeaponsForChoose.Length, maxCountColumn);
         List<SelectableWeaponElement> elementsAvaliable = new List<SelectableWeaponElement>();

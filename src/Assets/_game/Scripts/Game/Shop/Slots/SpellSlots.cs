@@ -12,7 +12,6 @@ public class SpellSlots : MonoBehaviour
 
     private void Awake()
     {
-        dictSprites = new Dictionary<ID_Spell, SpellSprite>();
         dictSprites = spellSprites.ToDictionary((a) => a.type);
         for (int i=0;i<slots.Length;i++)
         {
