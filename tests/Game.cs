@@ -25,7 +25,7 @@ static class Game
         Environment.SetEnvironmentVariable("INTERNET_CHECK_URL", "http://127.0.0.1:9/");
         Engine.Reset();
         // the win streak is a static of the game's session: earlier tests' wins would count
-        typeof(GamePlayManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Single(f => f.FieldType == typeof(int)).SetValue(null, 0);
+        typeof(GamePlayManager).GetField("countConsecutiveSuccessedGame", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
         if (Directory.Exists(folder))
         {
             Directory.Delete(folder, true);

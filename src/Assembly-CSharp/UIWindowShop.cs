@@ -124,15 +124,15 @@ public class UIWindowShop : UIWindow
 
     public static void OpenWindowWithMoneyTab()
     {
-        GameObject shinWindow = UIFactory.MakeWindow(ID_Window.UIWindowShop);
-        UIWindowShop windowShop = shinWindow.GetComponent<UIWindowShop>();
+        GameObject windowObj = UIFactory.MakeWindow(ID_Window.UIWindowShop);
+        UIWindowShop windowShop = windowObj.GetComponent<UIWindowShop>();
         windowShop.indexSelectedTap = 2;
     }
 
     public static void OpenWindowWithMoneyTab(Action callBack)
 	{
-		GameObject shinWindow = UIFactory.MakeWindow(ID_Window.UIWindowShop, callBack);
-		UIWindowShop windowShop = shinWindow.GetComponent<UIWindowShop>();
+		GameObject windowObj = UIFactory.MakeWindow(ID_Window.UIWindowShop, callBack);
+		UIWindowShop windowShop = windowObj.GetComponent<UIWindowShop>();
 		windowShop.indexSelectedTap = 2;
 	}
 

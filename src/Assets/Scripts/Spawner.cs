@@ -91,8 +91,8 @@ public class Spawner : MonoBehaviour {
         for (int i = 0; i < points.Length; i++) {
             ID_Zombie id = idsZombieInLevel[i % idsZombieInLevel.Count];
 
-            var newZombieWall = ExecuteSpawnMob (id, points[i]);
-            zombieForExample.Add (newZombieWall);
+            var newZombie = ExecuteSpawnMob (id, points[i]);
+            zombieForExample.Add (newZombie);
         }
     }
     internal void DeleteExampleteZombies () {

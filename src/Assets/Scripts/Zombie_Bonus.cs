@@ -20,7 +20,7 @@ public class Zombie_Bonus : MonoBehaviour {
         [Range(0, 100)] public float chance;
 
         public bool TryGiveAward (Vector2 pos) {
-            if (TryChance () && IsImpossible ()) {
+            if (TryChance () && IsPossible ()) {
                 var count = UnityEngine.Random.Range (minCount, maxCount + 1);
                 GiveAward (count, pos);
                 return true;
@@ -58,7 +58,7 @@ public class Zombie_Bonus : MonoBehaviour {
             return tryChance <= chance;
         }
 
-        private bool IsImpossible () {
+        private bool IsPossible () {
             return true;
         }
     }

@@ -102,8 +102,8 @@ public class SpellSlot : MonoBehaviour {
 			UIWindowShop.instance.SelectTab(2);
 		}
 	}
-	void OnChangeCountSpells(ID_Spell arg1, int arg2) {
-		if (type == arg1) {
+	void OnChangeCountSpells(ID_Spell id, int count) {
+		if (type == id) {
 			UpdateUI();
 		}
 	}

@@ -11,8 +11,8 @@ public class Launcher : GunBase
     protected override void OneShoot()
     {
         base.OneShoot();
-        var prefab =  Instantiate(prefabProjectile, ShootPos, Quaternion.Euler(0,0, Vector2.SignedAngle(GetDirectionToTargetPos(),new Vector2(0,1))* -1));
-        var script = prefab.GetComponent<Projectile>();
+        var projectile =  Instantiate(prefabProjectile, ShootPos, Quaternion.Euler(0,0, Vector2.SignedAngle(GetDirectionToTargetPos(),new Vector2(0,1))* -1));
+        var script = projectile.GetComponent<Projectile>();
         script.LaunchToTarget(targetPos);
         script.modPower = powerMod;
     }

@@ -29,7 +29,7 @@ public class GamePlayManager : MonoBehaviour
     bool isSpawnerCompleteWork;
 
     int startCountMoney;
-    static int countСonsecutiveSuccessedGame = 0;
+    static int countConsecutiveSuccessedGame = 0;
 
     UIGamePlay instanceUIGamePlay;
     UIMetaGame instanceUIMetaGame;
@@ -347,7 +347,7 @@ public class GamePlayManager : MonoBehaviour
 
     void OnPlayerDefeatTheGame() //Обработчик для проигрыша, в случаях разрушения Дома
     {
-        countСonsecutiveSuccessedGame = 0;
+        countConsecutiveSuccessedGame = 0;
 
         UIGamePlay.instance.transform.root.gameObject.SetActive(false);
         Time.timeScale = 0;
@@ -358,12 +358,12 @@ public class GamePlayManager : MonoBehaviour
     {
         GPS_CloudSaver.PushGameDataToCloud();
 
-        countСonsecutiveSuccessedGame++;
+        countConsecutiveSuccessedGame++;
 
         MarkCurrentLevelAsCompleted();
         BattleEnd();
 
-        if (countСonsecutiveSuccessedGame == 5 && !UserSaves.instance.GetAbstractStringState("ShowedRateUsWindow"))
+        if (countConsecutiveSuccessedGame == 5 && !UserSaves.instance.GetAbstractStringState("ShowedRateUsWindow"))
         {
             UserSaves.instance.SetAbstractStringState(true, "ShowedRateUsWindow");
             UIFactory.MakeWindow(ID_Window.UIWindowRateUs, () => { ShowWindowVictory(); });

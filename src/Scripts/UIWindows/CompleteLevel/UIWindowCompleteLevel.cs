@@ -102,9 +102,9 @@ public abstract class UIWindowCompleteLevel : UIWindow
     /// </summary>
     public byte GetStarsCountByGameResult()
     {
-        var factory = Home.instance.damageReceiver;
+        var homeDamageReceiver = Home.instance.damageReceiver;
 
-        float healthModificated = factory.progress;
+        float healthModificated = homeDamageReceiver.progress;
 
         if (healthModificated >= GameConfig.min_hp_home_for_3_star)
             return 3;

@@ -10,11 +10,11 @@ public class ToggleChangeEnabled : MonoBehaviour
 
     void Start()
     {
-        m_Toggle.onValueChanged.AddListener(UpdateSprite);
-        UpdateSprite(m_Toggle.isOn);
+        m_Toggle.onValueChanged.AddListener(UpdateEnabled);
+        UpdateEnabled(m_Toggle.isOn);
     }
 
-    void UpdateSprite(bool newState)
+    void UpdateEnabled(bool newState)
     {
         m_Behaviour.enabled = inverseEnabled ? !newState : newState;
     }
