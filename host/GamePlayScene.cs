@@ -504,7 +504,7 @@ public static class GamePlayScene
         var ui = go.AddComponent<UIGamePlay>();
         ui.WallBar_HP = Build.Go("WallBar_HP", Build.Go("WallBar", go.transform).transform).AddComponent<Image>();
         // окно боя не закрывается альтернативной кнопкой
-        Build.Fill(ui, "alternativeButtonClose");
+        Build.Fill(ui, Windows.alternativeClose);
         ui.indicatorManualShooting.enabled = false;
 
         var spellsObject = Build.Go("UISpells", go.transform);
@@ -742,9 +742,7 @@ public static class GamePlayScene
 
     public static Sprite Icon(string name)
     {
-        var sprite = (Sprite)Activator.CreateInstance(typeof(Sprite), true);
-        sprite.name = name;
-        return sprite;
+        return new Sprite { name = name };
     }
 
     public static T[] Values<T>()

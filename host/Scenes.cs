@@ -183,7 +183,7 @@ public static class Scenes
         var grid = Build.Go("levels", mapObject.transform);
         grid.AddComponent<GridLayoutGroup>();
         Build.Add<GridScaler>(grid);
-        map.buttonsLevel = new ButtonLevel[15];
+        map.buttonsLevel = new ButtonLevel[GameConfig.countLevelsInSeason];
         for (int i = 0; i < map.buttonsLevel.Length; i++)
         {
             var levelObject = Build.Go("level" + (i + 1), grid.transform);
@@ -199,11 +199,11 @@ public static class Scenes
             Build.Fill(level);
             level.textNumberLevel.text = (i + 1).ToString();
         }
-        map.selectSeasonMarks = new Image[10];
+        map.selectSeasonMarks = new Image[GameConfig.countSesons];
         var background = Build.Go("BG_Of_Season");
         var backgrounds = Build.Add<BG_Of_Season>(background);
-        backgrounds.backgrounds = new GameObject[10];
-        for (int i = 0; i < 10; i++)
+        backgrounds.backgrounds = new GameObject[GameConfig.countSesons];
+        for (int i = 0; i < GameConfig.countSesons; i++)
         {
             map.selectSeasonMarks[i] = Build.Go("seasonMark" + (i + 1), mapObject.transform).AddComponent<Image>();
             backgrounds.backgrounds[i] = Build.Go("season" + (i + 1), background.transform);
@@ -287,8 +287,7 @@ public static class Scenes
 
     static Sprite Sprite(string name)
     {
-        var sprite = Resources.Load<Sprite>("Sprites/" + name);
-        return sprite;
+        return Resources.Load<Sprite>("Sprites/" + name);
     }
 
     static T Get<T>(object target, string field)

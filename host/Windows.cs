@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -7,9 +6,9 @@ using UnityEngine.UI;
 // Окна ID_Window: префабы под путями "Windows/<ID_Window>" (UIWindowShop и UIChooseWeapon регистрирует GamePlayScene)
 public static class Windows
 {
-    const string alternativeClose = "alternativeButtonClose";
+    public const string alternativeClose = "alternativeButtonClose";
 
-    public static UILoadData[] Register()
+    public static void Register()
     {
         var pause = Window<UIPause>(ID_Window.WindowPause, "Pause");
         Build.Fill(pause, alternativeClose);
@@ -94,19 +93,16 @@ public static class Windows
             Build.Fill(offer);
         }
         Build.Fill(discount3, alternativeClose);
-
-        return Loads();
     }
 
     public static UILoadData[] Loads()
     {
-        var values = (ID_Window[])Enum.GetValues(typeof(ID_Window));
+        var values = Enum.GetValues<ID_Window>();
         var loads = new UILoadData[values.Length];
         for (int i = 0; i < values.Length; i++)
         {
             loads[i] = new UILoadData { type = values[i] };
-            typeof(LoadedPrefab).GetField("path", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(loads[i], "Windows/" + values[i]);
+            GamePlayData.Set(loads[i], "path", "Windows/" + values[i]);
         }
         return loads;
     }

@@ -76,7 +76,7 @@ static class Game
         Base(1000, save =>
         {
             save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
-            Resources.Load<ConfigWeaponsList>("Configs/WeaponsList").weapons[0].distanceByGrades = Enumerable.Repeat(gunRange, 6).ToArray();
+            Resources.Load<ConfigWeaponsList>("Configs/WeaponsList").weapons[0].distanceByGrades = Enumerable.Repeat(gunRange, GamePlayData.CountGrades).ToArray();
             prepare?.Invoke(save);
         });
         Assert.True(Host.Click("buttonPlay"));

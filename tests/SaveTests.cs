@@ -59,7 +59,7 @@ public class SaveTests
         Win();
         int stars = Game.Save.GetCountStarsForLevel(0, 0);
         Assert.InRange(stars, 1, 3);
-        Assert.Equal(new[] { ("LEADERBOARD_ID_PLACEHOLDER", (long)(stars * 1 + 25)) }, PlayGamesPlatform.ReportedScores);
+        Assert.Equal(new[] { (GPGSIds.leaderboard_stars_lvl, (long)(stars * 1 + 25)) }, PlayGamesPlatform.ReportedScores);
 
         var victory = Game.Find<UIWindowVictory>();
         int money = Game.Save.Money;
@@ -111,7 +111,7 @@ public class SaveTests
     [Fact]
     public void TheUnlockCommandUnlocksOnlyALockedKnownWeapon()
     {
-        var weapons = (ID_Weapon[])Enum.GetValues(typeof(ID_Weapon));
+        var weapons = Enum.GetValues<ID_Weapon>();
         int[] grades = null;
         Environment.SetEnvironmentVariable("GAME_COMMANDS", "unlock weapon Gun2; unlock weapon Gun;unlock weapon Laser9;upgrade weapon Gun3;hello");
         try

@@ -9,7 +9,7 @@ public class SpellTests
         Game.Start("GamePlay", save =>
         {
             save.SetAbstractStringState(true, "AllTutorialsCompleted");
-            save.AddInstancedWeapon(ID_Weapon.Gun, (ID_SlotWeapon)0);
+            save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
             save.RemoveSelectedSpell(ID_Spell.TNT);
             foreach (var id in spells)
             {

@@ -49,7 +49,7 @@ public class TutorialTests
     {
         Game.Start("GamePlay", save =>
         {
-            save.AddInstancedWeapon(ID_Weapon.Gun, (ID_SlotWeapon)0);
+            save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.Slot_0);
             save.AddCountSpell(ID_Spell.TNT, 1);
             for (int i = 0; i < 3; i++)
             {

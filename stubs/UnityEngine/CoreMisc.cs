@@ -48,7 +48,7 @@ namespace UnityEngine
             m_Until = Engine.s_Unscaled + time;
         }
 
-        public override bool keepWaiting => Engine.s_Unscaled < m_Until - 1e-5;
+        public override bool keepWaiting => Engine.s_Unscaled < m_Until - Engine.Eps;
     }
 
     public class AsyncOperation : YieldInstruction

@@ -10,7 +10,7 @@ namespace UnityEngine
     public static partial class Engine
     {
         internal const double FrameTime = 1.0 / 30;
-        const double Eps = 1e-5;
+        internal const double Eps = 1e-5;
         const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();

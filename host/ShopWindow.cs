@@ -33,7 +33,7 @@ public static class ShopWindow
         var slotsObject = Build.Go("SpellSlots", go.transform);
         slotsObject.SetActive(false);
         shop.slots = slotsObject.AddComponent<SpellSlots>();
-        shop.slots.slots = Enumerable.Range(0, 6).Select(i =>
+        shop.slots.slots = Enumerable.Range(0, UserSave.maxCountSpellSlots).Select(i =>
         {
             var slot = Build.Go("SpellSlot_" + i, slotsObject.transform).AddComponent<SpellSlot>();
             slot.priceUnlock = GamePlayData.Price(GamePlayData.SpellSlotPrice(i));
