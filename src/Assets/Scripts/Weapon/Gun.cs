@@ -54,7 +54,7 @@ public class Gun : GunBase
 		
 			ammoRain[i].transform.localPosition = fxShoot.transform.localPosition;
 		
-			ammoRain[i].transform.rotation = Quaternion.Euler(0, 0, Vector2.SignedAngle(GetDirectionToTargetPos(), new Vector2(0, 1))* -1);
+			ammoRain[i].transform.rotation = Quaternion.Euler(0, 0, Vector2.SignedAngle(GetDirectionToTargetPos(), Vector2.up)* -1);
 
 		
 			if(ammoRain[i].m_Particles.main.loop)
@@ -89,7 +89,7 @@ public class Gun : GunBase
 
 		if(distanceToLastHit == DistanceToTargetPos)
 		{
-			GameObject fxHit = Instantiate(prefabGroundHitFX, pos, Quaternion.Euler(0, 0, Vector2.SignedAngle(directionToTarget * -1 , new Vector2(0,1)) * - 1));
+			GameObject fxHit = Instantiate(prefabGroundHitFX, pos, Quaternion.Euler(0, 0, Vector2.SignedAngle(directionToTarget * -1 , Vector2.up) * - 1));
 
 			Destroy(fxHit, 0.4f);
 		}

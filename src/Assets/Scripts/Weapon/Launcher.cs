@@ -11,7 +11,7 @@ public class Launcher : GunBase
     protected override void OneShoot()
     {
         base.OneShoot();
-        var projectile =  Instantiate(prefabProjectile, ShootPos, Quaternion.Euler(0,0, Vector2.SignedAngle(GetDirectionToTargetPos(),new Vector2(0,1))* -1));
+        var projectile =  Instantiate(prefabProjectile, ShootPos, Quaternion.Euler(0,0, Vector2.SignedAngle(GetDirectionToTargetPos(),Vector2.up)* -1));
         var script = projectile.GetComponent<Projectile>();
         script.LaunchToTarget(targetPos);
         script.modPower = powerMod;
