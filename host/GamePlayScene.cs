@@ -78,8 +78,8 @@ public static class GamePlayScene
     static ConfigWeaponsList Config()
     {
         var config = ScriptableObject.CreateInstance<ConfigWeaponsList>();
-        config.weapons = Values<ID_Weapon>().Select(id => GamePlayData.Weapon(id, Icon(id.ToString()))).ToList();
-        config.spells = Values<ID_Spell>().Select(id => GamePlayData.Spell(id, Icon(id.ToString()))).ToList();
+        config.weapons = Enum.GetValues<ID_Weapon>().Select(id => GamePlayData.Weapon(id, Icon(id.ToString()))).ToList();
+        config.spells = Enum.GetValues<ID_Spell>().Select(id => GamePlayData.Spell(id, Icon(id.ToString()))).ToList();
         Engine.RegisterResource("Configs/WeaponsList", config);
         return config;
     }
@@ -104,7 +104,7 @@ public static class GamePlayScene
         resources.upgradesOfHome = Enumerable.Range(0, GameConfig.countHomeGrades).Select(g => Load(new UpgradedObject { upgrade = g }, "Homes/Grade_" + g)).ToArray();
         resources.normalWalls = Enumerable.Range(0, GameConfig.countWallGrades).Select(g => Load(new UpgradedObject { upgrade = g }, "Walls/Wall_" + g)).ToArray();
         resources.destoyedWalls = Enumerable.Range(0, GameConfig.countWallGrades).Select(g => Load(new UpgradedObject { upgrade = g }, "Walls/WallDestroyed_" + g)).ToArray();
-        resources.weapons = Values<ID_Weapon>().Select(id => Load(new WeaponLoadData { type = id }, WeaponPath(id))).ToArray();
+        resources.weapons = Enum.GetValues<ID_Weapon>().Select(id => Load(new WeaponLoadData { type = id }, WeaponPath(id))).ToArray();
 
         var cameraObject = Build.Go("Main Camera");
         cameraObject.transform.position = new Vector3(8, -1.5f, -10);
@@ -510,7 +510,7 @@ public static class GamePlayScene
         var spellsObject = Build.Go("UISpells", go.transform);
         var spells = spellsObject.AddComponent<UISpells>();
         var list = new List<UISpellBase>();
-        foreach (var id in Values<ID_Spell>())
+        foreach (var id in Enum.GetValues<ID_Spell>())
         {
             list.Add(SpellButton(id, spellsObject.transform));
         }
@@ -743,10 +743,5 @@ public static class GamePlayScene
     public static Sprite Icon(string name)
     {
         return new Sprite { name = name };
-    }
-
-    public static T[] Values<T>()
-    {
-        return (T[])Enum.GetValues(typeof(T));
     }
 }
